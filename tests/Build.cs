@@ -1,5 +1,9 @@
 using System;
 using LORVIVIO.CFS;
+using Xunit;
+
+// CFS.strTrace is shared state, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace LORVIVIO.CFS.Tests
 {
@@ -74,6 +78,17 @@ namespace LORVIVIO.CFS.Tests
         public static Part Channel(float h, float b, float t)
         {
             return Chain("C", t, false, Flat(b, (float)Math.PI), Flat(h, 3f * HalfPi), Flat(b, 0f));
+        }
+
+        /// <summary>The lipped channel most tests use: 6 x 2 x 0.5, r 0.25, t 0.05.</summary>
+        public static Section Lipped(float t = 0.05f, float r = 0.25f)
+        {
+            return Props(Of(LippedChannel(6f, 2f, 0.5f, r, t)));
+        }
+
+        public static void Near(double expected, double actual, double rel = 0.001)
+        {
+            Assert.True(Math.Abs(actual - expected) <= rel * Math.Abs(expected), $"expected {expected}, got {actual}");
         }
 
         public static Section Props(Section sct)
