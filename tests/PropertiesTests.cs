@@ -90,6 +90,9 @@ namespace LORVIVIO.CFS.Tests
             float b = 4f, h = 6f, t = 0.1f;
             Section tube = Props(Of(Chain("T", t, true, Flat(b, 0f), Flat(h, HalfPi), Flat(b, 2f * HalfPi), Flat(h, 3f * HalfPi))));
             Near(2.0 * t * b * b * h * h / (b + h), tube.Prop.J);
+            // The closed cell warps far less than an open one: Cw = b²h²t(b - h)²/(24(b + h)).
+            Near(b * b * h * h * t * (b - h) * (b - h) / (24.0 * (b + h)), tube.Prop.Cw);
+            Assert.True(Math.Abs(tube.Prop.Xo) < 1E-4 & Math.Abs(tube.Prop.Yo) < 1E-4);
             float r = 3f;
             Section cyl = Props(Of(Chain("O", t, true, Curve(r, 0f, 4f * HalfPi))));
             Assert.True(cyl.IsCylinder());
