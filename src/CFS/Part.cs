@@ -187,6 +187,7 @@ namespace LORVIVIO.CFS
             double ax = 0.0;
             double ay = 0.0;
             double path = 0.0;
+            // omega sums u·dv − v·du round the chain: twice the area a closed part encloses.
             double omega = 0.0;
             foreach (Piece p in pieces)
             {
@@ -198,7 +199,6 @@ namespace LORVIVIO.CFS
             }
             r.Xcg = ax / r.A;
             r.Ycg = ay / r.A;
-            // Twice the enclosed area, signed by the direction the part runs round it.
             if (!Closed)
             {
                 omega = 0.0;
@@ -269,6 +269,7 @@ namespace LORVIVIO.CFS
                 {
                     perimeter += Element[j].Len;
                 }
+                // 4·Ae²·t/L, Ae = omega/2.
                 r.J = omega * omega * t / perimeter;
             }
             else
