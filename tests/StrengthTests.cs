@@ -48,6 +48,20 @@ namespace LORVIVIO.CFS.Tests
         }
 
         [Fact]
+        public void HoledWebFirstInAnOpenPartTakesItsOneNeighbour()
+        {
+            // 2022: kv = 4.86 - 3.63·dh/h + 0.57·a/h, a the flange beside the web: 3.045 + 0.19.
+            Section sct = Of(Chain("L", 0.05f, false, Flat(6f, 3f * HalfPi), Flat(2f, 0f)));
+            sct.Part[1].Element[1].Hole = 3f;
+            sct.Part[1].Element[1].Dist = 3f;
+            sct.HoleLength = 3f;
+            sct.HoleSpacing = 24f;
+            Props(sct);
+            sct.CalcStrength((short)Specification.AISI2022USLRFD);
+            Assert.Contains("kv=3.235\t", CFS.strTrace);
+        }
+
+        [Fact]
         public void EditionsAndLimitsChooseTheFactors()
         {
             Section sct = Lipped();

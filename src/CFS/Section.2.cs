@@ -922,7 +922,8 @@ namespace LORVIVIO.CFS
                                         // kv for the holed web uses the shorter of the two
                                         // neighbouring element lengths. On a closed part, the
                                         // first and last elements count as neighbours of each
-                                        // other.
+                                        // other. A missing neighbour adds nothing.
+                                        adjLen = 0f;
                                         adjIndex = Conversions.ToShort(Interaction.IIf(elemIndex > 1, elemIndex - 1, 0));
                                         if ((elemIndex == 1 & this.Part[partIndex].Closed))
                                         {
@@ -942,7 +943,7 @@ namespace LORVIVIO.CFS
 
                                         if (adjIndex > 0)
                                         {
-                                            adjLen = (float)CFS.Min(adjLen, this.Part[partIndex].Element[adjIndex].Len, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue);
+                                            adjLen = adjLen == 0f ? this.Part[partIndex].Element[adjIndex].Len : (float)CFS.Min(adjLen, this.Part[partIndex].Element[adjIndex].Len, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue);
                                         }
 
                                         float kvHole = (float)(4.86d - 3.63d * dHole / width + 0.57d * adjLen / width);
