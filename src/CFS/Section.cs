@@ -1,7 +1,6 @@
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using System;
-using System.Web.Services;
 
 namespace LORVIVIO.CFS;
 
