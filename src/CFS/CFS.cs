@@ -17,12 +17,14 @@ namespace LORVIVIO.CFS
         // each.
         private static readonly short[] Years = { 2001, 2004, 2007, 2010, 2012, 2016, 2018, 2022 };
 
-        public static double Min(double v1, double v2, double v3, double v4, double v5, double v6, double v7, double v8, double v9, double v10)
+        /// <summary>The least of two to ten values.</summary>
+        public static double Min(double v1, double v2, double v3 = double.MaxValue, double v4 = double.MaxValue, double v5 = double.MaxValue, double v6 = double.MaxValue, double v7 = double.MaxValue, double v8 = double.MaxValue, double v9 = double.MaxValue, double v10 = double.MaxValue)
         {
             return Math.Min(Math.Min(Math.Min(Math.Min(v1, v2), Math.Min(v3, v4)), Math.Min(Math.Min(v5, v6), Math.Min(v7, v8))), Math.Min(v9, v10));
         }
 
-        public static double Max(double v1, double v2, double v3, double v4, double v5, double v6, double v7, double v8, double v9, double v10)
+        /// <summary>The greatest of two to ten values.</summary>
+        public static double Max(double v1, double v2, double v3 = double.MinValue, double v4 = double.MinValue, double v5 = double.MinValue, double v6 = double.MinValue, double v7 = double.MinValue, double v8 = double.MinValue, double v9 = double.MinValue, double v10 = double.MinValue)
         {
             return Math.Max(Math.Max(Math.Max(Math.Max(v1, v2), Math.Max(v3, v4)), Math.Max(Math.Max(v5, v6), Math.Max(v7, v8))), Math.Max(v9, v10));
         }

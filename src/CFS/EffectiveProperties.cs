@@ -140,7 +140,7 @@ namespace LORVIVIO.CFS
                     double s1 = Math.Max(0.0, fromStart ? from : elem.Len - to);
                     double s2 = Math.Min(elem.Len, fromStart ? to : elem.Len - from);
                     lost = true;
-                    trace = trace + "  " + part.Name + " element " + Conversions.ToString((int)j) + ": w/t=" + Units.DisplayNone((float)(w / t), "", 0, 0) + ", f1=" + Units.DisplayStress((float)f1, 0, true, "", 0, 0) + ", k=" + Units.DisplayNone((float)k, "", 0, 0) + ", λ=" + Units.DisplayNone((float)lambda, "", 0, 0) + ", be=" + Units.DisplayLen1((float)be, 0, true, "", 0, 0) + "\r\n";
+                    trace = trace + "  " + part.Name + " element " + Conversions.ToString((int)j) + ": w/t=" + Units.DisplayNone((float)(w / t)) + ", f1=" + Units.DisplayStress((float)f1) + ", k=" + Units.DisplayNone((float)k) + ", λ=" + Units.DisplayNone((float)lambda) + ", be=" + Units.DisplayLen1((float)be) + "\r\n";
                     // In the net section the hole's stretch is gone already.
                     double h1 = elem.Dist - elem.Hole / 2.0;
                     double h2 = elem.Dist + elem.Hole / 2.0;

@@ -87,8 +87,8 @@ namespace LORVIVIO.CFS
             Stress.Fyaypn = fya;
             Stress.Fyaynn = fya;
             strTraceCW = "Cold Work of Forming\r\n";
-            strTraceCW = strTraceCW + "  C=" + Units.DisplayNone(c, "", 0, 0) + ", Fyc=" + Units.DisplayStress(fyc, 0, true, "", 0, 0) + "\r\n";
-            strTraceCW = strTraceCW + "  Fya=" + Units.DisplayStress(fya, 0, true, "", 0, 0) + "\r\n" + "\r\n";
+            strTraceCW = strTraceCW + "  C=" + Units.DisplayNone(c) + ", Fyc=" + Units.DisplayStress(fyc) + "\r\n";
+            strTraceCW = strTraceCW + "  Fya=" + Units.DisplayStress(fya) + "\r\n" + "\r\n";
         }
 
         /// <summary>

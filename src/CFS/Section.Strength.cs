@@ -359,7 +359,7 @@ namespace LORVIVIO.CFS
             fyLT = DesignFy(StressDirections.dirLT, (Specifications)checked((byte)Spec));
             // fyMin is the smaller of the longitudinal compression and tension design stresses.
             // Plastic caps, reserve moments and bimoment all use it.
-            fyMin = (float)CFS.Min(fyLC, fyLT, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue);
+            fyMin = (float)CFS.Min(fyLC, fyLT);
             fyShear = DesignFy(StressDirections.dirSH, (Specifications)checked((byte)Spec));
             fyShearRef = Material.Fy[5];
             fuDesign = DesignFu((Specifications)checked((byte)Spec));
@@ -448,18 +448,16 @@ namespace LORVIVIO.CFS
             phiT = 0.9f;
             if (!Strength.Qual)
             {
-                // CFS.Min and CFS.Max take ten arguments. Unused slots are padded with
-                // ±double.MaxValue so that they can never win.
-                omegaT = (float)CFS.Max(omegaT, omegaRA, double.MinValue, double.MinValue, double.MinValue, double.MinValue, double.MinValue, double.MinValue, double.MinValue, double.MinValue);
-                phiT = (float)CFS.Min(phiT, phiRA, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue);
+                omegaT = (float)CFS.Max(omegaT, omegaRA);
+                phiT = (float)CFS.Min(phiT, phiRA);
             }
 
             tn = Stress.Fyat * Prop.A;
             Strength.Tn = tn;
             Strength.Ta = tn / omegaT;
             Strength.QTn = phiT * tn;
-            CFS.strTrace = CFS.strTrace + "  Ag=" + Units.DisplayLen2(Prop.A, 0, true, "", 0, 0) + ", Fy=" + Units.DisplayStress(Stress.Fyat, 0, true, "", 0, 0) + "\r\n";
-            CFS.strTrace = CFS.strTrace + "  Tn=" + Units.DisplayForce(tn, 0, true, "", 0, 0) + "\t" + eqTensionYield + "\r\n";
+            CFS.strTrace = CFS.strTrace + "  Ag=" + Units.DisplayLen2(Prop.A) + ", Fy=" + Units.DisplayStress(Stress.Fyat) + "\r\n";
+            CFS.strTrace = CFS.strTrace + "  Tn=" + Units.DisplayForce(tn) + "\t" + eqTensionYield + "\r\n";
             // "(rational analysis)" is printed only when both factors equal the rational-analysis
             // pair. It also appears when the base factors happen to coincide with those values.
             CFS.strTrace = Conversions.ToString(CFS.strTrace + "  Ωt=" + Conversions.ToString(omegaT) + ", φt=" + Conversions.ToString(phiT) + Interaction.IIf(omegaT == omegaRA & phiT == phiRA, " (rational analysis)", "") + "\r\n" + "\r\n");
@@ -467,8 +465,8 @@ namespace LORVIVIO.CFS
             phiT = 0.75f;
             if (!Strength.Qual)
             {
-                omegaT = (float)CFS.Max(omegaT, omegaRA, double.MinValue, double.MinValue, double.MinValue, double.MinValue, double.MinValue, double.MinValue, double.MinValue, double.MinValue);
-                phiT = (float)CFS.Min(phiT, phiRA, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue);
+                omegaT = (float)CFS.Max(omegaT, omegaRA);
+                phiT = (float)CFS.Min(phiT, phiRA);
             }
 
             // Net-section rupture is compared separately for Tn, Ta and QTn, because the two
@@ -491,8 +489,8 @@ namespace LORVIVIO.CFS
                 Strength.QTn = phiT * tn;
             }
 
-            CFS.strTrace = CFS.strTrace + "  An=" + Units.DisplayLen2(Prop.An, 0, true, "", 0, 0) + ", Fu=" + Units.DisplayStress(fuDesign, 0, true, "", 0, 0) + "\r\n";
-            CFS.strTrace = CFS.strTrace + "  Tn=" + Units.DisplayForce(tn, 0, true, "", 0, 0) + "\t" + eqTensionRupture + "\r\n";
+            CFS.strTrace = CFS.strTrace + "  An=" + Units.DisplayLen2(Prop.An) + ", Fu=" + Units.DisplayStress(fuDesign) + "\r\n";
+            CFS.strTrace = CFS.strTrace + "  Tn=" + Units.DisplayForce(tn) + "\t" + eqTensionRupture + "\r\n";
             CFS.strTrace = Conversions.ToString(CFS.strTrace + "  Ωt=" + Conversions.ToString(omegaT) + ", φt=" + Conversions.ToString(phiT) + Interaction.IIf(omegaT == omegaRA & phiT == phiRA, " (rational analysis)", "") + "\r\n" + "\r\n");
             float fcrElastic, cyRatio, cyLimit, myCyl, mcrCyl;
             // A cylinder is handled in closed form, with no per-element or effective-width pass.
@@ -529,8 +527,8 @@ namespace LORVIVIO.CFS
                     }
 
                     CFS.strTrace += "Shear Strength\r\n";
-                    CFS.strTrace = CFS.strTrace + "  Av=" + Units.DisplayLen2(Prop.Avx, 0, true, "", 0, 0) + ", Fy=" + Units.DisplayStress(fyShear, 0, true, "", 0, 0) + "\r\n";
-                    CFS.strTrace = CFS.strTrace + "  Vn=" + Units.DisplayForce(vn, 0, true, "", 0, 0) + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "  Av=" + Units.DisplayLen2(Prop.Avx) + ", Fy=" + Units.DisplayStress(fyShear) + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "  Vn=" + Units.DisplayForce(vn) + "\r\n";
                     CFS.strTrace = Conversions.ToString(CFS.strTrace + "  Ωv=" + Conversions.ToString(omegaV) + ", φv=" + Conversions.ToString(phiV) + Interaction.IIf(omegaV == omegaRA & phiV == phiRA, " (rational analysis)", "") + "\r\n" + "\r\n");
                     propRatio = Material.FprFy(2);
                     // This is the stainless reduction factor. It blends the E/Fy over D/t term
@@ -546,10 +544,10 @@ namespace LORVIVIO.CFS
                     pn = Stress.Fyacn * PropEff.A;
                     Strength.Pno = pn;
                     CFS.strTrace += "Axial Compression Strength\r\n";
-                    CFS.strTrace = CFS.strTrace + "  Fy=" + Units.DisplayStress(Stress.Fyacn, 0, true, "", 0, 0) + ", C=" + Units.DisplayNone(propRatio, "", 0, 0) + "\r\n";
-                    CFS.strTrace = CFS.strTrace + "  Kc=" + Units.DisplayNone(factor, "", 0, 0) + "\t" + eqCylFlex3 + "\r\n";
-                    CFS.strTrace = CFS.strTrace + "  Ae=Ao=" + Units.DisplayLen2(PropEff.A, 0, true, "", 0, 0) + "\t" + eqCylArea + "\r\n";
-                    CFS.strTrace = CFS.strTrace + "  Pn=" + Units.DisplayForce(pn, 0, true, "", 0, 0) + "\t" + eqCylComp + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "  Fy=" + Units.DisplayStress(Stress.Fyacn) + ", C=" + Units.DisplayNone(propRatio) + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "  Kc=" + Units.DisplayNone(factor) + "\t" + eqCylFlex3 + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "  Ae=Ao=" + Units.DisplayLen2(PropEff.A) + "\t" + eqCylArea + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "  Pn=" + Units.DisplayForce(pn) + "\t" + eqCylComp + "\r\n";
                     CFS.strTrace = Conversions.ToString(CFS.strTrace + "  Ωc=" + Conversions.ToString(omegaC) + ", φc=" + Conversions.ToString(phiC) + Interaction.IIf(omegaC == omegaRA & phiC == phiRA, " (rational analysis)", "") + "\r\n" + "\r\n");
                     fy = Stress.Fyaxpn;
                     propRatio = Material.FprFy(2);
@@ -582,7 +580,7 @@ namespace LORVIVIO.CFS
                             cyLimit = (float)(0.24 * (1f - fyMin / fuDesign) * elasticMod / fyMin);
                         }
 
-                        cyRatio = (float)CFS.Min(cyRatio, cyLimit, 15d, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue);
+                        cyRatio = (float)CFS.Min(cyRatio, cyLimit, 15d);
                         if (cyRatio > 1f)
                         {
                             // For example, cyRatio = 2 gives fyMin·(Sx + 0.75·(Zx − Sx)). Gross
@@ -593,9 +591,9 @@ namespace LORVIVIO.CFS
                     }
 
                     CFS.strTrace += "Flexural Strength\r\n";
-                    CFS.strTrace = CFS.strTrace + "  Fy=" + Units.DisplayStress(fy, 0, true, "", 0, 0) + "\r\n";
-                    CFS.strTrace = CFS.strTrace + "  Sf=" + Units.DisplayLen3(PropEff.Sx, 0, true, "", 0, 0) + "\r\n";
-                    CFS.strTrace = CFS.strTrace + "  Mn=" + Units.DisplayMoment(mn, 0, true, "", 0, 0) + "\t" + eqCylMn + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "  Fy=" + Units.DisplayStress(fy) + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "  Sf=" + Units.DisplayLen3(PropEff.Sx) + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "  Mn=" + Units.DisplayMoment(mn) + "\t" + eqCylMn + "\r\n";
                     CFS.strTrace = Conversions.ToString(CFS.strTrace + "  Ωb=" + Conversions.ToString(omegaBend) + ", φb=" + Conversions.ToString(phiBend) + Interaction.IIf(omegaBend == omegaRA & phiBend == phiRA, " (rational analysis)", "") + "\r\n" + "\r\n");
                 }
                 else
@@ -626,8 +624,8 @@ namespace LORVIVIO.CFS
                     }
 
                     CFS.strTrace += "Shear Strength\r\n";
-                    CFS.strTrace = CFS.strTrace + "  Av=" + Units.DisplayLen2(Prop.Avx, 0, true, "", 0, 0) + ", Fy=" + Units.DisplayStress(fyShear, 0, true, "", 0, 0) + "\r\n";
-                    CFS.strTrace = CFS.strTrace + "  Vn=" + Units.DisplayForce(vn, 0, true, "", 0, 0) + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "  Av=" + Units.DisplayLen2(Prop.Avx) + ", Fy=" + Units.DisplayStress(fyShear) + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "  Vn=" + Units.DisplayForce(vn) + "\r\n";
                     CFS.strTrace = Conversions.ToString(CFS.strTrace + "  Ωv=" + Conversions.ToString(omegaV) + ", φv=" + Conversions.ToString(phiV) + Interaction.IIf(omegaV == omegaRA & phiV == phiRA, " (rational analysis)", "") + "\r\n" + "\r\n");
                     // Carbon-steel compression factor, capped at 1. For example, E/Fy = 1000 and
                     // D/t = 100 give 0.037·10 + 0.667 = 1.037, which becomes 1.
@@ -641,10 +639,10 @@ namespace LORVIVIO.CFS
                     pn = Stress.Fyacn * PropEff.A;
                     Strength.Pno = pn;
                     CFS.strTrace += "Axial Compression Strength\r\n";
-                    CFS.strTrace = CFS.strTrace + "  Fn=" + Units.DisplayStress(Stress.Fyacn, 0, true, "", 0, 0) + "\r\n";
-                    CFS.strTrace = CFS.strTrace + "  Kc=" + Units.DisplayNone(factor, "", 0, 0) + "\t" + eqCylFlex3 + "\r\n";
-                    CFS.strTrace = CFS.strTrace + "  Ae=Ao=" + Units.DisplayLen2(PropEff.A, 0, true, "", 0, 0) + "\t" + eqCylArea + "\r\n";
-                    CFS.strTrace = CFS.strTrace + "  Pn=" + Units.DisplayForce(pn, 0, true, "", 0, 0) + "\t" + eqCylComp + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "  Fn=" + Units.DisplayStress(Stress.Fyacn) + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "  Kc=" + Units.DisplayNone(factor) + "\t" + eqCylFlex3 + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "  Ae=Ao=" + Units.DisplayLen2(PropEff.A) + "\t" + eqCylArea + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "  Pn=" + Units.DisplayForce(pn) + "\t" + eqCylComp + "\r\n";
                     CFS.strTrace = Conversions.ToString(CFS.strTrace + "  Ωc=" + Conversions.ToString(omegaC) + ", φc=" + Conversions.ToString(phiC) + Interaction.IIf(omegaC == omegaRA & phiC == phiRA, " (rational analysis)", "") + "\r\n" + "\r\n");
                     fy = Stress.Fyaxpn;
                     if (CFS.SpecYear(Spec) < 2022)
@@ -698,20 +696,20 @@ namespace LORVIVIO.CFS
                     CFS.strTrace += "Flexural Strength\r\n";
                     if (CFS.IsSpec1999(Spec))
                     {
-                        CFS.strTrace = CFS.strTrace + "  Fy=" + Units.DisplayStress(Stress.Fyaxpn, 0, true, "", 0, 0) + "\r\n";
-                        CFS.strTrace = CFS.strTrace + "  Mn=" + Units.DisplayMoment(mn, 0, true, "", 0, 0) + "\t" + eqCylFlex + "\r\n";
+                        CFS.strTrace = CFS.strTrace + "  Fy=" + Units.DisplayStress(Stress.Fyaxpn) + "\r\n";
+                        CFS.strTrace = CFS.strTrace + "  Mn=" + Units.DisplayMoment(mn) + "\t" + eqCylFlex + "\r\n";
                     }
                     else if (CFS.SpecYear(Spec) < 2022)
                     {
                         // The trace shows the stress as factor·Fy, so the printed stress and Mn
                         // agree only when PropEff.Sx is the modulus used above.
-                        CFS.strTrace = CFS.strTrace + "  " + stressLabel + "=" + Units.DisplayStress(factor * Stress.Fyaxpn, 0, true, "", 0, 0) + "\t" + eqCylFlex + "\r\n";
-                        CFS.strTrace = CFS.strTrace + "  Mn=" + Units.DisplayMoment(mn, 0, true, "", 0, 0) + "\t" + eqCylMn + "\r\n";
+                        CFS.strTrace = CFS.strTrace + "  " + stressLabel + "=" + Units.DisplayStress(factor * Stress.Fyaxpn) + "\t" + eqCylFlex + "\r\n";
+                        CFS.strTrace = CFS.strTrace + "  Mn=" + Units.DisplayMoment(mn) + "\t" + eqCylMn + "\r\n";
                     }
                     else
                     {
                         // From 2022, factor is not set for bending, so only Mn is printed.
-                        CFS.strTrace = CFS.strTrace + "  Mn=" + Units.DisplayMoment(mn, 0, true, "", 0, 0) + "\t" + eqCylFlex + "\r\n";
+                        CFS.strTrace = CFS.strTrace + "  Mn=" + Units.DisplayMoment(mn) + "\t" + eqCylFlex + "\r\n";
                     }
 
                     CFS.strTrace = Conversions.ToString(CFS.strTrace + "  Ωb=" + Conversions.ToString(omegaBend) + ", φb=" + Conversions.ToString(phiBend) + Interaction.IIf(omegaBend == omegaRA & phiBend == phiRA, " (rational analysis)", "") + "\r\n" + "\r\n");
@@ -918,7 +916,7 @@ namespace LORVIVIO.CFS
                                             vy = (float)(vy * (1d + holeA * (dHole / width - 0.1d) + holeB * Math.Pow(dHole / width - 0.1d, 2d) + holeC * Math.Pow(dHole / width - 0.1d, 3d)));
                                         }
 
-                                        CFS.strTrace = CFS.strTrace + "    Vyh=" + Units.DisplayForce(vy, 0, true, "", 0, 0) + "\t" + eqHoleVy + "\r\n";
+                                        CFS.strTrace = CFS.strTrace + "    Vyh=" + Units.DisplayForce(vy) + "\t" + eqHoleVy + "\r\n";
                                         // kv for the holed web uses the shorter of the two
                                         // neighbouring element lengths. On a closed part, the
                                         // first and last elements count as neighbours of each
@@ -943,19 +941,19 @@ namespace LORVIVIO.CFS
 
                                         if (adjIndex > 0)
                                         {
-                                            adjLen = adjLen == 0f ? this.Part[partIndex].Element[adjIndex].Len : (float)CFS.Min(adjLen, this.Part[partIndex].Element[adjIndex].Len, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue);
+                                            adjLen = adjLen == 0f ? this.Part[partIndex].Element[adjIndex].Len : (float)CFS.Min(adjLen, this.Part[partIndex].Element[adjIndex].Len);
                                         }
 
                                         float kvHole = (float)(4.86d - 3.63d * dHole / width + 0.57d * adjLen / width);
-                                        CFS.strTrace = CFS.strTrace + "    kv=" + Units.DisplayNone(kvHole, "", 0, 0) + "\t" + eqHoleKv + "\r\n";
+                                        CFS.strTrace = CFS.strTrace + "    kv=" + Units.DisplayNone(kvHole) + "\t" + eqHoleKv + "\r\n";
                                         // The hole-length reduction is clamped to the range 0..1
                                         // before it is squared. For example, (Lh − dh) = 0.5·h
                                         // gives 0.8² = 0.64.
-                                        float holeReduce = (float)Math.Pow(CFS.Min(CFS.Max(1D - 0.4D * (HoleLength - dHole) / width, 0d, double.MinValue, double.MinValue, double.MinValue, double.MinValue, double.MinValue, double.MinValue, double.MinValue, double.MinValue), 1d, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue), 2d);
+                                        float holeReduce = (float)Math.Pow(CFS.Min(CFS.Max(1D - 0.4D * (HoleLength - dHole) / width, 0d), 1d), 2d);
                                         // The holed critical force can only lower Vcr, never raise
                                         // it. λ is then recomputed from the reduced values.
-                                        vcr = (float)CFS.Min(vcr, holeReduce * (9.869604401089358 * elasticMod * kvHole * thick * thick * thick / (10.92 * width)), double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue, double.MaxValue);
-                                        CFS.strTrace = CFS.strTrace + "    Vcrh=" + Units.DisplayForce(vcr, 0, true, "", 0, 0) + "\t" + eqHoleVcr + "\r\n";
+                                        vcr = (float)CFS.Min(vcr, holeReduce * (9.869604401089358 * elasticMod * kvHole * thick * thick * thick / (10.92 * width)));
+                                        CFS.strTrace = CFS.strTrace + "    Vcrh=" + Units.DisplayForce(vcr) + "\t" + eqHoleVcr + "\r\n";
                                         lambda = (float)Math.Sqrt(vy / vcr);
                                     }
 
@@ -984,7 +982,7 @@ namespace LORVIVIO.CFS
                                     }
 
                                     vn *= qs;
-                                    CFS.strTrace = Conversions.ToString(CFS.strTrace + "    qs=" + Units.DisplayNone(qs, "", 0, 0) + "\t" + Interaction.IIf(qs == 1f, eqQs1, eqQs2) + "\r\n");
+                                    CFS.strTrace = Conversions.ToString(CFS.strTrace + "    qs=" + Units.DisplayNone(qs) + "\t" + Interaction.IIf(qs == 1f, eqQs1, eqQs2) + "\r\n");
                                 }
 
                                 // The limit checks that follow can only switch to
@@ -1036,26 +1034,26 @@ namespace LORVIVIO.CFS
                                     limit = Conversions.ToSingle(Interaction.IIf(dHole == HoleLength, 6, 2.5));
                                     if (dHole > limit)
                                     {
-                                        msg = "Hole depth greater than " + Units.DisplayLen1(limit, 0, true, "", 0, 0) + ".";
+                                        msg = "Hole depth greater than " + Units.DisplayLen1(limit) + ".";
                                         if (Strings.InStr(Strength.Msg, msg) == 0)
                                         {
                                             Strength.Msg = Strength.Msg + msg + "\r\n";
                                         }
 
-                                        CFS.strTrace = CFS.strTrace + "    Hole size greater than " + Units.DisplayLen1(limit, 0, true, "", 0, 0) + " (rational analysis)\r\n";
+                                        CFS.strTrace = CFS.strTrace + "    Hole size greater than " + Units.DisplayLen1(limit) + " (rational analysis)\r\n";
                                         omegaV = omegaRA;
                                         phiV = phiRA;
                                     }
 
                                     if (dHole > 0.5625f & !(dHole == HoleLength) & HoleLength > 4.5f)
                                     {
-                                        msg = "Hole length greater than " + Units.DisplayLen1(4.5f, 0, true, "", 0, 0) + ".";
+                                        msg = "Hole length greater than " + Units.DisplayLen1(4.5f) + ".";
                                         if (Strings.InStr(Strength.Msg, msg) == 0)
                                         {
                                             Strength.Msg = Strength.Msg + msg + "\r\n";
                                         }
 
-                                        CFS.strTrace = CFS.strTrace + "    Hole length greater than " + Units.DisplayLen1(4.5f, 0, true, "", 0, 0) + " (rational analysis)\r\n";
+                                        CFS.strTrace = CFS.strTrace + "    Hole length greater than " + Units.DisplayLen1(4.5f) + " (rational analysis)\r\n";
                                         omegaV = omegaRA;
                                         phiV = phiRA;
                                     }
@@ -1087,13 +1085,13 @@ namespace LORVIVIO.CFS
 
                                 if (dHole > 0.5625d & HoleSpacing - HoleLength < 18f)
                                 {
-                                    msg = "Clear distance between holes less than " + Units.DisplayLen1(18f, 0, true, "", 0, 0) + ".";
+                                    msg = "Clear distance between holes less than " + Units.DisplayLen1(18f) + ".";
                                     if (Strings.InStr(Strength.Msg, msg) == 0)
                                     {
                                         Strength.Msg = Strength.Msg + msg + "\r\n";
                                     }
 
-                                    CFS.strTrace = CFS.strTrace + "    Clear distance between holes less than " + Units.DisplayLen1(18f, 0, true, "", 0, 0) + " (rational analysis)\r\n";
+                                    CFS.strTrace = CFS.strTrace + "    Clear distance between holes less than " + Units.DisplayLen1(18f) + " (rational analysis)\r\n";
                                     omegaV = omegaRA;
                                     phiV = phiRA;
                                 }
@@ -1111,7 +1109,7 @@ namespace LORVIVIO.CFS
                                     phiV = phiRA;
                                 }
 
-                                CFS.strTrace = CFS.strTrace + "    Vn=" + Units.DisplayForce(vn, 0, true, "", 0, 0) + " at " + Units.DisplayAngle(angle, 0, true, "", 0, 0) + "\t" + eqShear + "\r\n";
+                                CFS.strTrace = CFS.strTrace + "    Vn=" + Units.DisplayForce(vn) + " at " + Units.DisplayAngle(angle) + "\t" + eqShear + "\r\n";
                                 CFS.strTrace = Conversions.ToString(CFS.strTrace + "    Ωv=" + Conversions.ToString(omegaV) + ", φv=" + Conversions.ToString(phiV) + Interaction.IIf(omegaV == omegaRA & phiV == phiRA, " (rational analysis)", "") + "\r\n");
                                 // Each element's strength is resolved into both axes with |cos|
                                 // and |sin| of its angle and added to the totals. An inclined web
@@ -1134,7 +1132,7 @@ namespace LORVIVIO.CFS
                     CFS.strTrace += "  Vertical Shear - Direct Strength Method\r\n";
                     vy = Prop.Avy * fyShear;
                     vcr = DSM.Vcry * Prop.Avy * fyShearRef;
-                    CFS.strTrace = CFS.strTrace + "    Aw=" + Units.DisplayLen2(Prop.Avy, 0, true, "", 0, 0) + ", Vy=" + Units.DisplayForce(vy, 0, true, "", 0, 0) + ", Vcr=" + Units.DisplayForce(vcr, 0, true, "", 0, 0) + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "    Aw=" + Units.DisplayLen2(Prop.Avy) + ", Vy=" + Units.DisplayForce(vy) + ", Vcr=" + Units.DisplayForce(vcr) + "\r\n";
                     // A non-positive Vcr gives λ = 0, so the full yield force is taken.
                     if (vcr > 0f)
                     {
@@ -1216,7 +1214,7 @@ namespace LORVIVIO.CFS
 
                     Strength.Vay = vn / omegaV;
                     Strength.QVny = phiV * vn;
-                    CFS.strTrace = CFS.strTrace + "    Vn=" + Units.DisplayForce(vn, 0, true, "", 0, 0) + "\t" + eqShear + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "    Vn=" + Units.DisplayForce(vn) + "\t" + eqShear + "\r\n";
                     CFS.strTrace = Conversions.ToString(CFS.strTrace + "    Ωv=" + Conversions.ToString(omegaV) + ", φv=" + Conversions.ToString(phiV) + Interaction.IIf(omegaV == omegaRA & phiV == phiRA, " (rational analysis)", "") + "\r\n" + "\r\n");
                 }
 
@@ -1225,7 +1223,7 @@ namespace LORVIVIO.CFS
                     CFS.strTrace += "  Horizontal Shear - Direct Strength Method\r\n";
                     vy = Prop.Avx * fyShear;
                     vcr = DSM.Vcrx * Prop.Avx * fyShearRef;
-                    CFS.strTrace = CFS.strTrace + "    Aw=" + Units.DisplayLen2(Prop.Avx, 0, true, "", 0, 0) + ", Vy=" + Units.DisplayForce(vy, 0, true, "", 0, 0) + ", Vcr=" + Units.DisplayForce(vcr, 0, true, "", 0, 0) + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "    Aw=" + Units.DisplayLen2(Prop.Avx) + ", Vy=" + Units.DisplayForce(vy) + ", Vcr=" + Units.DisplayForce(vcr) + "\r\n";
                     if (vcr > 0f)
                     {
                         lambda = (float)Math.Sqrt(vy / vcr);
@@ -1304,7 +1302,7 @@ namespace LORVIVIO.CFS
 
                     Strength.Vax = vn / omegaV;
                     Strength.QVnx = phiV * vn;
-                    CFS.strTrace = CFS.strTrace + "    Vn=" + Units.DisplayForce(vn, 0, true, "", 0, 0) + "\t" + eqShear + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "    Vn=" + Units.DisplayForce(vn) + "\t" + eqShear + "\r\n";
                     CFS.strTrace = Conversions.ToString(CFS.strTrace + "    Ωv=" + Conversions.ToString(omegaV) + ", φv=" + Conversions.ToString(phiV) + Interaction.IIf(omegaV == omegaRA & phiV == phiRA, " (rational analysis)", "") + "\r\n" + "\r\n");
                 }
 
@@ -1429,8 +1427,8 @@ namespace LORVIVIO.CFS
                     // The effective area is back-computed as pn/fy, so Strength.Ae is reported for
                     // the DSM path too.
                     PropEff.A = pn / fy;
-                    CFS.strTrace = Conversions.ToString(CFS.strTrace + "  Pne=" + Units.DisplayForce(pne, 0, true, "", 0, 0) + Interaction.IIf(pynet < pne, ", Pynet=" + Units.DisplayForce(pynet, 0, true, "", 0, 0), "") + "\r\n");
-                    CFS.strTrace = CFS.strTrace + "  Pcrl=" + Units.DisplayForce(pcrl, 0, true, "", 0, 0) + "\r\n";
+                    CFS.strTrace = Conversions.ToString(CFS.strTrace + "  Pne=" + Units.DisplayForce(pne) + Interaction.IIf(pynet < pne, ", Pynet=" + Units.DisplayForce(pynet), "") + "\r\n");
+                    CFS.strTrace = CFS.strTrace + "  Pcrl=" + Units.DisplayForce(pcrl) + "\r\n";
                 }
                 else
                 {
@@ -1452,7 +1450,7 @@ namespace LORVIVIO.CFS
                         phiC = phiRA;
                     }
 
-                    CFS.strTrace = CFS.strTrace + "  Ae=" + Units.DisplayLen2(PropEff.A, 0, true, "", 0, 0) + ", Fn=" + Units.DisplayStress(fy, 0, true, "", 0, 0) + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "  Ae=" + Units.DisplayLen2(PropEff.A) + ", Fn=" + Units.DisplayStress(fy) + "\r\n";
                 }
 
                 // A failed compression qualification overrides the factors even when the
@@ -1467,7 +1465,7 @@ namespace LORVIVIO.CFS
                 Strength.Pao = pn / omegaC;
                 Strength.QPno = phiC * pn;
                 Strength.Ae = PropEff.A;
-                CFS.strTrace = CFS.strTrace + "  Pn=" + Units.DisplayForce(pn, 0, true, "", 0, 0) + "\t" + eqComp + "\r\n";
+                CFS.strTrace = CFS.strTrace + "  Pn=" + Units.DisplayForce(pn) + "\t" + eqComp + "\r\n";
                 CFS.strTrace = Conversions.ToString(CFS.strTrace + "  Ωc=" + Conversions.ToString(omegaC) + ", φc=" + Conversions.ToString(phiC) + Interaction.IIf(omegaC == omegaRA & phiC == phiRA, " (rational analysis)", "") + "\r\n" + "\r\n");
                 fy = Stress.Fyaxpn;
                 omegaBend = omegaB;
@@ -1518,8 +1516,8 @@ namespace LORVIVIO.CFS
                     PropEff.Ix = Prop.Ix * PropEff.Sx / Prop.Sx;
                     PropEff.Sxt = Prop.Sxt * PropEff.Sx / Prop.Sx;
                     PropEff.Sxb = Prop.Sxb * PropEff.Sx / Prop.Sx;
-                    CFS.strTrace = Conversions.ToString(CFS.strTrace + "  My=" + Units.DisplayMoment(my, 0, true, "", 0, 0) + Interaction.IIf(mynet < my, ", Mynet=" + Units.DisplayMoment(mynet, 0, true, "", 0, 0), "") + "\r\n");
-                    CFS.strTrace = CFS.strTrace + "  Mcrl=" + Units.DisplayMoment(mcrl, 0, true, "", 0, 0) + ", λl=" + Units.DisplayNone(lambda, "", 0, 0) + "\r\n";
+                    CFS.strTrace = Conversions.ToString(CFS.strTrace + "  My=" + Units.DisplayMoment(my) + Interaction.IIf(mynet < my, ", Mynet=" + Units.DisplayMoment(mynet), "") + "\r\n");
+                    CFS.strTrace = CFS.strTrace + "  Mcrl=" + Units.DisplayMoment(mcrl) + ", λl=" + Units.DisplayNone(lambda) + "\r\n";
                     // The DSM reserve path is entered only when the net-section cap governed (mn
                     // equal to mynet). The slenderness is recomputed with fyMin instead of the
                     // axis yield stress.
@@ -1540,7 +1538,7 @@ namespace LORVIVIO.CFS
                         {
                             mn = mnReserve;
                             eqFlex = eqReserve;
-                            CFS.strTrace = CFS.strTrace + "  Mp=" + Units.DisplayMoment(Prop.Zxn * fyMin, 0, true, "", 0, 0) + ", Cyl=" + Units.DisplayNone((float)Math.Sqrt(cyl), "", 0, 0) + "\r\n";
+                            CFS.strTrace = CFS.strTrace + "  Mp=" + Units.DisplayMoment(Prop.Zxn * fyMin) + ", Cyl=" + Units.DisplayNone((float)Math.Sqrt(cyl)) + "\r\n";
                         }
                     }
                 }
@@ -1572,8 +1570,8 @@ namespace LORVIVIO.CFS
                         CFS.strTrace += PropEff.Trace;
                     }
 
-                    CFS.strTrace = CFS.strTrace + "  Center of gravity shift: y=" + Units.DisplayLen1(PropEff.Ycg - Prop.Ycgn, 0, true, "", 0, 0) + "\r\n";
-                    CFS.strTrace = CFS.strTrace + "  Sxe=" + Units.DisplayLen3(PropEff.Sx, 0, true, "", 0, 0) + ", Fy=" + Units.DisplayStress(fy, 0, true, "", 0, 0) + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "  Center of gravity shift: y=" + Units.DisplayLen1(PropEff.Ycg - Prop.Ycgn) + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "  Sxe=" + Units.DisplayLen3(PropEff.Sx) + ", Fy=" + Units.DisplayStress(fy) + "\r\n";
                     eqFlex = eqFlexure;
                     if (PropEff.RationalAnalysis)
                     {
@@ -1615,8 +1613,8 @@ namespace LORVIVIO.CFS
                                 mn = mnReserve;
                                 eqFlex = eqReserve;
                                 CFS.strTrace += "  Local inelastic reserve\r\n";
-                                CFS.strTrace = CFS.strTrace + "    My=" + Units.DisplayMoment(Prop.Sxn * fyMin, 0, true, "", 0, 0) + ", Mp=" + Units.DisplayMoment(Prop.Zxn * fyMin, 0, true, "", 0, 0) + "\r\n";
-                                CFS.strTrace = CFS.strTrace + "    Mcrl=" + Units.DisplayMoment(mcrl, 0, true, "", 0, 0) + ", λl=" + Units.DisplayNone(lambda, "", 0, 0) + ", Cyl=" + Units.DisplayNone((float)Math.Sqrt(cyl), "", 0, 0) + "\r\n";
+                                CFS.strTrace = CFS.strTrace + "    My=" + Units.DisplayMoment(Prop.Sxn * fyMin) + ", Mp=" + Units.DisplayMoment(Prop.Zxn * fyMin) + "\r\n";
+                                CFS.strTrace = CFS.strTrace + "    Mcrl=" + Units.DisplayMoment(mcrl) + ", λl=" + Units.DisplayNone(lambda) + ", Cyl=" + Units.DisplayNone((float)Math.Sqrt(cyl)) + "\r\n";
                             }
                         }
 
@@ -1624,13 +1622,13 @@ namespace LORVIVIO.CFS
                     }
                 }
 
-                CFS.strTrace = CFS.strTrace + "  Mnl=" + Units.DisplayMoment(mn, 0, true, "", 0, 0) + "\t" + eqFlex + "\r\n";
+                CFS.strTrace = CFS.strTrace + "  Mnl=" + Units.DisplayMoment(mn) + "\t" + eqFlex + "\r\n";
                 // No flexural result may exceed the plastic moment Zx·fyMin, whichever path
                 // produced it. The Mne line appears in the trace only when this cap acts.
                 if (mn > Prop.Zx * fyMin)
                 {
                     mn = Prop.Zx * fyMin;
-                    CFS.strTrace = CFS.strTrace + "  Mne=" + Units.DisplayMoment(mn, 0, true, "", 0, 0) + "\t" + eqMne + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "  Mne=" + Units.DisplayMoment(mn) + "\t" + eqMne + "\r\n";
                 }
 
                 if (!Strength.MxpQual)
@@ -1698,8 +1696,8 @@ namespace LORVIVIO.CFS
                     PropEff.Ix = Prop.Ix * PropEff.Sx / Prop.Sx;
                     PropEff.Sxt = Prop.Sxt * PropEff.Sx / Prop.Sx;
                     PropEff.Sxb = Prop.Sxb * PropEff.Sx / Prop.Sx;
-                    CFS.strTrace = Conversions.ToString(CFS.strTrace + "  My=" + Units.DisplayMoment(my, 0, true, "", 0, 0) + Interaction.IIf(mynet < my, ", Mynet=" + Units.DisplayMoment(mynet, 0, true, "", 0, 0), "") + "\r\n");
-                    CFS.strTrace = CFS.strTrace + "  Mcrl=" + Units.DisplayMoment(mcrl, 0, true, "", 0, 0) + ", λl=" + Units.DisplayNone(lambda, "", 0, 0) + "\r\n";
+                    CFS.strTrace = Conversions.ToString(CFS.strTrace + "  My=" + Units.DisplayMoment(my) + Interaction.IIf(mynet < my, ", Mynet=" + Units.DisplayMoment(mynet), "") + "\r\n");
+                    CFS.strTrace = CFS.strTrace + "  Mcrl=" + Units.DisplayMoment(mcrl) + ", λl=" + Units.DisplayNone(lambda) + "\r\n";
                     if ((mn == mynet & Reserve & (CFS.SpecYear(Spec) >= 2012 | stainless)))
                     {
                         lambda = (float)Math.Sqrt(Prop.Sx * fyMin / mcrl);
@@ -1714,7 +1712,7 @@ namespace LORVIVIO.CFS
                         {
                             mn = mnReserve;
                             eqFlex = eqReserve;
-                            CFS.strTrace = CFS.strTrace + "  Mp=" + Units.DisplayMoment(Prop.Zxn * fyMin, 0, true, "", 0, 0) + ", Cyl=" + Units.DisplayNone((float)Math.Sqrt(cyl), "", 0, 0) + "\r\n";
+                            CFS.strTrace = CFS.strTrace + "  Mp=" + Units.DisplayMoment(Prop.Zxn * fyMin) + ", Cyl=" + Units.DisplayNone((float)Math.Sqrt(cyl)) + "\r\n";
                         }
                     }
                 }
@@ -1742,8 +1740,8 @@ namespace LORVIVIO.CFS
                         CFS.strTrace += PropEff.Trace;
                     }
 
-                    CFS.strTrace = CFS.strTrace + "  Center of gravity shift: y=" + Units.DisplayLen1(PropEff.Ycg - Prop.Ycgn, 0, true, "", 0, 0) + "\r\n";
-                    CFS.strTrace = CFS.strTrace + "  Sxe=" + Units.DisplayLen3(PropEff.Sx, 0, true, "", 0, 0) + ", Fy=" + Units.DisplayStress(fy, 0, true, "", 0, 0) + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "  Center of gravity shift: y=" + Units.DisplayLen1(PropEff.Ycg - Prop.Ycgn) + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "  Sxe=" + Units.DisplayLen3(PropEff.Sx) + ", Fy=" + Units.DisplayStress(fy) + "\r\n";
                     eqFlex = eqFlexure;
                     if (PropEff.RationalAnalysis)
                     {
@@ -1772,8 +1770,8 @@ namespace LORVIVIO.CFS
                                 mn = mnReserve;
                                 eqFlex = eqReserve;
                                 CFS.strTrace += "  Local inelastic reserve\r\n";
-                                CFS.strTrace = CFS.strTrace + "    My=" + Units.DisplayMoment(Prop.Sxn * fyMin, 0, true, "", 0, 0) + ", Mp=" + Units.DisplayMoment(Prop.Zxn * fyMin, 0, true, "", 0, 0) + "\r\n";
-                                CFS.strTrace = CFS.strTrace + "    Mcrl=" + Units.DisplayMoment(mcrl, 0, true, "", 0, 0) + ", λl=" + Units.DisplayNone(lambda, "", 0, 0) + ", Cyl=" + Units.DisplayNone((float)Math.Sqrt(cyl), "", 0, 0) + "\r\n";
+                                CFS.strTrace = CFS.strTrace + "    My=" + Units.DisplayMoment(Prop.Sxn * fyMin) + ", Mp=" + Units.DisplayMoment(Prop.Zxn * fyMin) + "\r\n";
+                                CFS.strTrace = CFS.strTrace + "    Mcrl=" + Units.DisplayMoment(mcrl) + ", λl=" + Units.DisplayNone(lambda) + ", Cyl=" + Units.DisplayNone((float)Math.Sqrt(cyl)) + "\r\n";
                             }
                         }
 
@@ -1781,11 +1779,11 @@ namespace LORVIVIO.CFS
                     }
                 }
 
-                CFS.strTrace = CFS.strTrace + "  Mnl=" + Units.DisplayMoment(mn, 0, true, "", 0, 0) + "\t" + eqFlex + "\r\n";
+                CFS.strTrace = CFS.strTrace + "  Mnl=" + Units.DisplayMoment(mn) + "\t" + eqFlex + "\r\n";
                 if (mn > Prop.Zx * fyMin)
                 {
                     mn = Prop.Zx * fyMin;
-                    CFS.strTrace = CFS.strTrace + "  Mne=" + Units.DisplayMoment(mn, 0, true, "", 0, 0) + "\t" + eqMne + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "  Mne=" + Units.DisplayMoment(mn) + "\t" + eqMne + "\r\n";
                 }
 
                 if (!Strength.MxnQual)
@@ -1849,8 +1847,8 @@ namespace LORVIVIO.CFS
                     PropEff.Iy = Prop.Iy * PropEff.Sy / Prop.Sy;
                     PropEff.Syr = Prop.Syr * PropEff.Sy / Prop.Sy;
                     PropEff.Syl = Prop.Syl * PropEff.Sy / Prop.Sy;
-                    CFS.strTrace = Conversions.ToString(CFS.strTrace + "  My=" + Units.DisplayMoment(my, 0, true, "", 0, 0) + Interaction.IIf(mynet < my, ", Mynet=" + Units.DisplayMoment(mynet, 0, true, "", 0, 0), "") + "\r\n");
-                    CFS.strTrace = CFS.strTrace + "  Mcrl=" + Units.DisplayMoment(mcrl, 0, true, "", 0, 0) + ", λl=" + Units.DisplayNone(lambda, "", 0, 0) + "\r\n";
+                    CFS.strTrace = Conversions.ToString(CFS.strTrace + "  My=" + Units.DisplayMoment(my) + Interaction.IIf(mynet < my, ", Mynet=" + Units.DisplayMoment(mynet), "") + "\r\n");
+                    CFS.strTrace = CFS.strTrace + "  Mcrl=" + Units.DisplayMoment(mcrl) + ", λl=" + Units.DisplayNone(lambda) + "\r\n";
                     if ((mn == mynet & Reserve & (CFS.SpecYear(Spec) >= 2012 | stainless)))
                     {
                         lambda = (float)Math.Sqrt(Prop.Sy * fyMin / mcrl);
@@ -1865,7 +1863,7 @@ namespace LORVIVIO.CFS
                         {
                             mn = mnReserve;
                             eqFlex = eqReserve;
-                            CFS.strTrace = CFS.strTrace + "  Mp=" + Units.DisplayMoment(Prop.Zyn * fyMin, 0, true, "", 0, 0) + ", Cyl=" + Units.DisplayNone((float)Math.Sqrt(cyl), "", 0, 0) + "\r\n";
+                            CFS.strTrace = CFS.strTrace + "  Mp=" + Units.DisplayMoment(Prop.Zyn * fyMin) + ", Cyl=" + Units.DisplayNone((float)Math.Sqrt(cyl)) + "\r\n";
                         }
                     }
                 }
@@ -1891,8 +1889,8 @@ namespace LORVIVIO.CFS
                         CFS.strTrace += PropEff.Trace;
                     }
 
-                    CFS.strTrace = CFS.strTrace + "  Center of gravity shift: x=" + Units.DisplayLen1(PropEff.Xcg - Prop.Xcgn, 0, true, "", 0, 0) + "\r\n";
-                    CFS.strTrace = CFS.strTrace + "  Sye=" + Units.DisplayLen3(PropEff.Sy, 0, true, "", 0, 0) + ", Fy=" + Units.DisplayStress(fy, 0, true, "", 0, 0) + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "  Center of gravity shift: x=" + Units.DisplayLen1(PropEff.Xcg - Prop.Xcgn) + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "  Sye=" + Units.DisplayLen3(PropEff.Sy) + ", Fy=" + Units.DisplayStress(fy) + "\r\n";
                     eqFlex = eqFlexure;
                     if (PropEff.RationalAnalysis)
                     {
@@ -1921,8 +1919,8 @@ namespace LORVIVIO.CFS
                                 mn = mnReserve;
                                 eqFlex = eqReserve;
                                 CFS.strTrace += "  Local inelastic reserve\r\n";
-                                CFS.strTrace = CFS.strTrace + "    My=" + Units.DisplayMoment(Prop.Syn * fyMin, 0, true, "", 0, 0) + ", Mp=" + Units.DisplayMoment(Prop.Zyn * fyMin, 0, true, "", 0, 0) + "\r\n";
-                                CFS.strTrace = CFS.strTrace + "    Mcrl=" + Units.DisplayMoment(mcrl, 0, true, "", 0, 0) + ", λl=" + Units.DisplayNone(lambda, "", 0, 0) + ", Cyl=" + Units.DisplayNone((float)Math.Sqrt(cyl), "", 0, 0) + "\r\n";
+                                CFS.strTrace = CFS.strTrace + "    My=" + Units.DisplayMoment(Prop.Syn * fyMin) + ", Mp=" + Units.DisplayMoment(Prop.Zyn * fyMin) + "\r\n";
+                                CFS.strTrace = CFS.strTrace + "    Mcrl=" + Units.DisplayMoment(mcrl) + ", λl=" + Units.DisplayNone(lambda) + ", Cyl=" + Units.DisplayNone((float)Math.Sqrt(cyl)) + "\r\n";
                             }
                         }
 
@@ -1930,11 +1928,11 @@ namespace LORVIVIO.CFS
                     }
                 }
 
-                CFS.strTrace = CFS.strTrace + "  Mnl=" + Units.DisplayMoment(mn, 0, true, "", 0, 0) + "\t" + eqFlex + "\r\n";
+                CFS.strTrace = CFS.strTrace + "  Mnl=" + Units.DisplayMoment(mn) + "\t" + eqFlex + "\r\n";
                 if (mn > Prop.Zy * fyMin)
                 {
                     mn = Prop.Zy * fyMin;
-                    CFS.strTrace = CFS.strTrace + "  Mne=" + Units.DisplayMoment(mn, 0, true, "", 0, 0) + "\t" + eqMne + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "  Mne=" + Units.DisplayMoment(mn) + "\t" + eqMne + "\r\n";
                 }
 
                 if (!Strength.MypQual)
@@ -1998,8 +1996,8 @@ namespace LORVIVIO.CFS
                     PropEff.Iy = Prop.Iy * PropEff.Sy / Prop.Sy;
                     PropEff.Syr = Prop.Syr * PropEff.Sy / Prop.Sy;
                     PropEff.Syl = Prop.Syl * PropEff.Sy / Prop.Sy;
-                    CFS.strTrace = Conversions.ToString(CFS.strTrace + "  My=" + Units.DisplayMoment(my, 0, true, "", 0, 0) + Interaction.IIf(mynet < my, ", Mynet=" + Units.DisplayMoment(mynet, 0, true, "", 0, 0), "") + "\r\n");
-                    CFS.strTrace = CFS.strTrace + "  Mcrl=" + Units.DisplayMoment(mcrl, 0, true, "", 0, 0) + ", λl=" + Units.DisplayNone(lambda, "", 0, 0) + "\r\n";
+                    CFS.strTrace = Conversions.ToString(CFS.strTrace + "  My=" + Units.DisplayMoment(my) + Interaction.IIf(mynet < my, ", Mynet=" + Units.DisplayMoment(mynet), "") + "\r\n");
+                    CFS.strTrace = CFS.strTrace + "  Mcrl=" + Units.DisplayMoment(mcrl) + ", λl=" + Units.DisplayNone(lambda) + "\r\n";
                     if ((mn == mynet & Reserve & (CFS.SpecYear(Spec) >= 2012 | stainless)))
                     {
                         lambda = (float)Math.Sqrt(Prop.Sy * fyMin / mcrl);
@@ -2014,7 +2012,7 @@ namespace LORVIVIO.CFS
                         {
                             mn = mnReserve;
                             eqFlex = eqReserve;
-                            CFS.strTrace = CFS.strTrace + "  Mp=" + Units.DisplayMoment(Prop.Zyn * fyMin, 0, true, "", 0, 0) + ", Cyl=" + Units.DisplayNone((float)Math.Sqrt(cyl), "", 0, 0) + "\r\n";
+                            CFS.strTrace = CFS.strTrace + "  Mp=" + Units.DisplayMoment(Prop.Zyn * fyMin) + ", Cyl=" + Units.DisplayNone((float)Math.Sqrt(cyl)) + "\r\n";
                         }
                     }
                 }
@@ -2040,8 +2038,8 @@ namespace LORVIVIO.CFS
                         CFS.strTrace += PropEff.Trace;
                     }
 
-                    CFS.strTrace = CFS.strTrace + "  Center of gravity shift: x=" + Units.DisplayLen1(PropEff.Xcg - Prop.Xcgn, 0, true, "", 0, 0) + "\r\n";
-                    CFS.strTrace = CFS.strTrace + "  Sye=" + Units.DisplayLen3(PropEff.Sy, 0, true, "", 0, 0) + ", Fy=" + Units.DisplayStress(fy, 0, true, "", 0, 0) + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "  Center of gravity shift: x=" + Units.DisplayLen1(PropEff.Xcg - Prop.Xcgn) + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "  Sye=" + Units.DisplayLen3(PropEff.Sy) + ", Fy=" + Units.DisplayStress(fy) + "\r\n";
                     eqFlex = eqFlexure;
                     if (PropEff.RationalAnalysis)
                     {
@@ -2070,8 +2068,8 @@ namespace LORVIVIO.CFS
                                 mn = mnReserve;
                                 eqFlex = eqReserve;
                                 CFS.strTrace += "  Local inelastic reserve\r\n";
-                                CFS.strTrace = CFS.strTrace + "    My=" + Units.DisplayMoment(Prop.Syn * fyMin, 0, true, "", 0, 0) + ", Mp=" + Units.DisplayMoment(Prop.Zyn * fyMin, 0, true, "", 0, 0) + "\r\n";
-                                CFS.strTrace = CFS.strTrace + "    Mcrl=" + Units.DisplayMoment(mcrl, 0, true, "", 0, 0) + ", λl=" + Units.DisplayNone(lambda, "", 0, 0) + ", Cyl=" + Units.DisplayNone((float)Math.Sqrt(cyl), "", 0, 0) + "\r\n";
+                                CFS.strTrace = CFS.strTrace + "    My=" + Units.DisplayMoment(Prop.Syn * fyMin) + ", Mp=" + Units.DisplayMoment(Prop.Zyn * fyMin) + "\r\n";
+                                CFS.strTrace = CFS.strTrace + "    Mcrl=" + Units.DisplayMoment(mcrl) + ", λl=" + Units.DisplayNone(lambda) + ", Cyl=" + Units.DisplayNone((float)Math.Sqrt(cyl)) + "\r\n";
                             }
                         }
 
@@ -2079,11 +2077,11 @@ namespace LORVIVIO.CFS
                     }
                 }
 
-                CFS.strTrace = CFS.strTrace + "  Mnl=" + Units.DisplayMoment(mn, 0, true, "", 0, 0) + "\t" + eqFlex + "\r\n";
+                CFS.strTrace = CFS.strTrace + "  Mnl=" + Units.DisplayMoment(mn) + "\t" + eqFlex + "\r\n";
                 if (mn > Prop.Zy * fyMin)
                 {
                     mn = Prop.Zy * fyMin;
-                    CFS.strTrace = CFS.strTrace + "  Mne=" + Units.DisplayMoment(mn, 0, true, "", 0, 0) + "\t" + eqMne + "\r\n";
+                    CFS.strTrace = CFS.strTrace + "  Mne=" + Units.DisplayMoment(mn) + "\t" + eqMne + "\r\n";
                 }
 
                 if (!Strength.MynQual)
@@ -2130,8 +2128,8 @@ namespace LORVIVIO.CFS
                             bimoment = fyMin * part.Cwn / part.WnnMax;
                             bnTotal += bimoment;
                             CFS.strTrace = CFS.strTrace + "Bimoment Strength, " + part.Name + "\r\n";
-                            CFS.strTrace = CFS.strTrace + "  Cw=" + Units.DisplayLen6(part.Cwn, 0, true, "", 0, 0) + ", Wn=" + Units.DisplayLen2(part.WnnMax, 0, true, "", 0, 0) + ", Fy=" + Units.DisplayStress(fyMin, 0, true, "", 0, 0) + "\r\n";
-                            CFS.strTrace = CFS.strTrace + "  Bn=" + Units.DisplayBimoment(bimoment, 0, true, "", 0, 0) + "\t" + eqBimoment + "\r\n";
+                            CFS.strTrace = CFS.strTrace + "  Cw=" + Units.DisplayLen6(part.Cwn) + ", Wn=" + Units.DisplayLen2(part.WnnMax) + ", Fy=" + Units.DisplayStress(fyMin) + "\r\n";
+                            CFS.strTrace = CFS.strTrace + "  Bn=" + Units.DisplayBimoment(bimoment) + "\t" + eqBimoment + "\r\n";
                         }
 
                         part = null;

@@ -4,61 +4,62 @@ using System.Globalization;
 namespace LORVIVIO.CFS
 {
     /// <summary>
-    /// Formats values for the trace in kips, inches and ksi. Each takes the value, the number of
-    /// significant figures (0 takes four), whether to append the unit, a .NET numeric format that
-    /// replaces the default when not empty, a width to pad the number to on the left (0 leaves
-    /// it) and a fixed number of decimals (0 leaves the significant figures in charge).
+    /// Formats values for the trace in kips, inches and ksi. Each takes the value and, optionally,
+    /// the number of significant figures (0 takes four), whether to append the unit (yes), a .NET
+    /// numeric format that replaces the default when not empty, a width to pad the number to on
+    /// the left (0 leaves it) and a fixed number of decimals (0 leaves the significant figures in
+    /// charge).
     /// </summary>
     internal static class Units
     {
-        public static string DisplayLen1(float Value, short Digits, bool ShowUnit, string Format, short Width, short Decimals)
+        public static string DisplayLen1(float Value, short Digits = 0, bool ShowUnit = true, string Format = "", short Width = 0, short Decimals = 0)
         {
             return Display(Value, Digits, Format, Width, Decimals) + Unit(ShowUnit, "in");
         }
 
-        public static string DisplayLen2(float Value, short Digits, bool ShowUnit, string Format, short Width, short Decimals)
+        public static string DisplayLen2(float Value, short Digits = 0, bool ShowUnit = true, string Format = "", short Width = 0, short Decimals = 0)
         {
             return Display(Value, Digits, Format, Width, Decimals) + Unit(ShowUnit, "in^2");
         }
 
-        public static string DisplayLen3(float Value, short Digits, bool ShowUnit, string Format, short Width, short Decimals)
+        public static string DisplayLen3(float Value, short Digits = 0, bool ShowUnit = true, string Format = "", short Width = 0, short Decimals = 0)
         {
             return Display(Value, Digits, Format, Width, Decimals) + Unit(ShowUnit, "in^3");
         }
 
-        public static string DisplayLen6(float Value, short Digits, bool ShowUnit, string Format, short Width, short Decimals)
+        public static string DisplayLen6(float Value, short Digits = 0, bool ShowUnit = true, string Format = "", short Width = 0, short Decimals = 0)
         {
             return Display(Value, Digits, Format, Width, Decimals) + Unit(ShowUnit, "in^6");
         }
 
-        public static string DisplayStress(float Value, short Digits, bool ShowUnit, string Format, short Width, short Decimals)
+        public static string DisplayStress(float Value, short Digits = 0, bool ShowUnit = true, string Format = "", short Width = 0, short Decimals = 0)
         {
             return Display(Value, Digits, Format, Width, Decimals) + Unit(ShowUnit, "ksi");
         }
 
-        public static string DisplayForce(float Value, short Digits, bool ShowUnit, string Format, short Width, short Decimals)
+        public static string DisplayForce(float Value, short Digits = 0, bool ShowUnit = true, string Format = "", short Width = 0, short Decimals = 0)
         {
             return Display(Value, Digits, Format, Width, Decimals) + Unit(ShowUnit, "k");
         }
 
-        public static string DisplayMoment(float Value, short Digits, bool ShowUnit, string Format, short Width, short Decimals)
+        public static string DisplayMoment(float Value, short Digits = 0, bool ShowUnit = true, string Format = "", short Width = 0, short Decimals = 0)
         {
             return Display(Value, Digits, Format, Width, Decimals) + Unit(ShowUnit, "k-in");
         }
 
         /// <summary>An angle given in radians, shown in degrees.</summary>
-        public static string DisplayAngle(float Value, short Digits, bool ShowUnit, string Format, short Width, short Decimals)
+        public static string DisplayAngle(float Value, short Digits = 0, bool ShowUnit = true, string Format = "", short Width = 0, short Decimals = 0)
         {
             return Display(Value * 180.0 / Math.PI, Digits, Format, Width, Decimals) + Unit(ShowUnit, "deg");
         }
 
-        public static string DisplayBimoment(float Value, short Digits, bool ShowUnit, string Format, short Width, short Decimals)
+        public static string DisplayBimoment(float Value, short Digits = 0, bool ShowUnit = true, string Format = "", short Width = 0, short Decimals = 0)
         {
             return Display(Value, Digits, Format, Width, Decimals) + Unit(ShowUnit, "k-in^2");
         }
 
         /// <summary>A value without a unit.</summary>
-        public static string DisplayNone(float Value, string Format, short Width, short Decimals)
+        public static string DisplayNone(float Value, string Format = "", short Width = 0, short Decimals = 0)
         {
             return Display(Value, 0, Format, Width, Decimals);
         }
