@@ -343,7 +343,7 @@ namespace LORVIVIO.CFS
 
             // Editions from 2016 on, and stainless, label the nominal buckling stress Fn in the
             // trace; older editions label it Fc.
-            stressLabel = Conversions.ToString(Interaction.IIf(CFS.SpecYear(Spec) >= 2016 | stainless, "Fn", "Fc"));
+            stressLabel = (CFS.SpecYear(Spec) >= 2016 | stainless) ? "Fn" : "Fc";
             // The trace is cleared here, and every later step only appends to it. The cold-work
             // trace, when enabled, comes first.
             CFS.strTrace = string.Empty;
@@ -444,7 +444,7 @@ namespace LORVIVIO.CFS
             // general limits fail. Max keeps the larger Ω and Min keeps the smaller φ. For
             // example, a stainless Ωt of 1.8 becomes 2, and φt 0.9 becomes 0.8 (0.75 under LSD for
             // carbon steel).
-            omegaT = Conversions.ToSingle(Interaction.IIf(stainless, 1.8d, 1.67d));
+            omegaT = stainless ? 1.8f : 1.67f;
             phiT = 0.9f;
             if (!Strength.Qual)
             {
@@ -460,8 +460,8 @@ namespace LORVIVIO.CFS
             CFS.strTrace = CFS.strTrace + "  Tn=" + Units.DisplayForce(tn) + "\t" + eqTensionYield + "\r\n";
             // "(rational analysis)" is printed only when both factors equal the rational-analysis
             // pair. It also appears when the base factors happen to coincide with those values.
-            CFS.strTrace = Conversions.ToString(CFS.strTrace + "  Ωt=" + Conversions.ToString(omegaT) + ", φt=" + Conversions.ToString(phiT) + Interaction.IIf(omegaT == omegaRA & phiT == phiRA, " (rational analysis)", "") + "\r\n" + "\r\n");
-            omegaT = Conversions.ToSingle(Interaction.IIf(stainless, 2.15d, 2d));
+            CFS.strTrace = CFS.strTrace + "  Ωt=" + Conversions.ToString(omegaT) + ", φt=" + Conversions.ToString(phiT) + (omegaT == omegaRA & phiT == phiRA ? " (rational analysis)" : "") + "\r\n" + "\r\n";
+            omegaT = stainless ? 2.15f : 2f;
             phiT = 0.75f;
             if (!Strength.Qual)
             {
@@ -491,7 +491,7 @@ namespace LORVIVIO.CFS
 
             CFS.strTrace = CFS.strTrace + "  An=" + Units.DisplayLen2(Prop.An) + ", Fu=" + Units.DisplayStress(fuDesign) + "\r\n";
             CFS.strTrace = CFS.strTrace + "  Tn=" + Units.DisplayForce(tn) + "\t" + eqTensionRupture + "\r\n";
-            CFS.strTrace = Conversions.ToString(CFS.strTrace + "  Ωt=" + Conversions.ToString(omegaT) + ", φt=" + Conversions.ToString(phiT) + Interaction.IIf(omegaT == omegaRA & phiT == phiRA, " (rational analysis)", "") + "\r\n" + "\r\n");
+            CFS.strTrace = CFS.strTrace + "  Ωt=" + Conversions.ToString(omegaT) + ", φt=" + Conversions.ToString(phiT) + (omegaT == omegaRA & phiT == phiRA ? " (rational analysis)" : "") + "\r\n" + "\r\n";
             float fcrElastic, cyRatio, cyLimit, myCyl, mcrCyl;
             // A cylinder is handled in closed form, with no per-element or effective-width pass.
             // Its diameter is taken as 2·(radius + thickness) from element 1 of part 1, and the
@@ -529,7 +529,7 @@ namespace LORVIVIO.CFS
                     CFS.strTrace += "Shear Strength\r\n";
                     CFS.strTrace = CFS.strTrace + "  Av=" + Units.DisplayLen2(Prop.Avx) + ", Fy=" + Units.DisplayStress(fyShear) + "\r\n";
                     CFS.strTrace = CFS.strTrace + "  Vn=" + Units.DisplayForce(vn) + "\r\n";
-                    CFS.strTrace = Conversions.ToString(CFS.strTrace + "  Ωv=" + Conversions.ToString(omegaV) + ", φv=" + Conversions.ToString(phiV) + Interaction.IIf(omegaV == omegaRA & phiV == phiRA, " (rational analysis)", "") + "\r\n" + "\r\n");
+                    CFS.strTrace = CFS.strTrace + "  Ωv=" + Conversions.ToString(omegaV) + ", φv=" + Conversions.ToString(phiV) + (omegaV == omegaRA & phiV == phiRA ? " (rational analysis)" : "") + "\r\n" + "\r\n";
                     propRatio = Material.FprFy(2);
                     // This is the stainless reduction factor. It blends the E/Fy over D/t term
                     // with the proportional-limit ratio C, and it is capped at 1. With C = 0, E/Fy
@@ -548,7 +548,7 @@ namespace LORVIVIO.CFS
                     CFS.strTrace = CFS.strTrace + "  Kc=" + Units.DisplayNone(factor) + "\t" + eqCylFlex3 + "\r\n";
                     CFS.strTrace = CFS.strTrace + "  Ae=Ao=" + Units.DisplayLen2(PropEff.A) + "\t" + eqCylArea + "\r\n";
                     CFS.strTrace = CFS.strTrace + "  Pn=" + Units.DisplayForce(pn) + "\t" + eqCylComp + "\r\n";
-                    CFS.strTrace = Conversions.ToString(CFS.strTrace + "  Ωc=" + Conversions.ToString(omegaC) + ", φc=" + Conversions.ToString(phiC) + Interaction.IIf(omegaC == omegaRA & phiC == phiRA, " (rational analysis)", "") + "\r\n" + "\r\n");
+                    CFS.strTrace = CFS.strTrace + "  Ωc=" + Conversions.ToString(omegaC) + ", φc=" + Conversions.ToString(phiC) + (omegaC == omegaRA & phiC == phiRA ? " (rational analysis)" : "") + "\r\n" + "\r\n";
                     fy = Stress.Fyaxpn;
                     propRatio = Material.FprFy(2);
                     // This is the same factor evaluated with the bending yield stress. Reaching 1
@@ -594,12 +594,12 @@ namespace LORVIVIO.CFS
                     CFS.strTrace = CFS.strTrace + "  Fy=" + Units.DisplayStress(fy) + "\r\n";
                     CFS.strTrace = CFS.strTrace + "  Sf=" + Units.DisplayLen3(PropEff.Sx) + "\r\n";
                     CFS.strTrace = CFS.strTrace + "  Mn=" + Units.DisplayMoment(mn) + "\t" + eqCylMn + "\r\n";
-                    CFS.strTrace = Conversions.ToString(CFS.strTrace + "  Ωb=" + Conversions.ToString(omegaBend) + ", φb=" + Conversions.ToString(phiBend) + Interaction.IIf(omegaBend == omegaRA & phiBend == phiRA, " (rational analysis)", "") + "\r\n" + "\r\n");
+                    CFS.strTrace = CFS.strTrace + "  Ωb=" + Conversions.ToString(omegaBend) + ", φb=" + Conversions.ToString(phiBend) + (omegaBend == omegaRA & phiBend == phiRA ? " (rational analysis)" : "") + "\r\n" + "\r\n";
                 }
                 else
                 {
                     omegaV = 1.6f;
-                    phiV = Conversions.ToSingle(Interaction.IIf(CFS.IsSpecLSD(Spec), 0.8, 0.95));
+                    phiV = CFS.IsSpecLSD(Spec) ? 0.8f : 0.95f;
                     if (CFS.IsSpec1999(Spec))
                     {
                         omegaV = 1.5f;
@@ -607,9 +607,9 @@ namespace LORVIVIO.CFS
                     }
 
                     omegaC = 1.8f;
-                    phiC = Conversions.ToSingle(Interaction.IIf(CFS.IsSpecLSD(Spec), 0.8, 0.85));
+                    phiC = CFS.IsSpecLSD(Spec) ? 0.8f : 0.85f;
                     omegaBend = 1.67f;
-                    phiBend = Conversions.ToSingle(Interaction.IIf(CFS.IsSpecLSD(Spec), 0.9, 0.95));
+                    phiBend = CFS.IsSpecLSD(Spec) ? 0.9f : 0.95f;
                     // For carbon steel the limit is D/t of 0.441·E/Fy. Beyond it, every factor
                     // falls back to rational analysis.
                     if ((dHole / thick > 0.44101 * elasticMod / Stress.Fyacn))
@@ -626,7 +626,7 @@ namespace LORVIVIO.CFS
                     CFS.strTrace += "Shear Strength\r\n";
                     CFS.strTrace = CFS.strTrace + "  Av=" + Units.DisplayLen2(Prop.Avx) + ", Fy=" + Units.DisplayStress(fyShear) + "\r\n";
                     CFS.strTrace = CFS.strTrace + "  Vn=" + Units.DisplayForce(vn) + "\r\n";
-                    CFS.strTrace = Conversions.ToString(CFS.strTrace + "  Ωv=" + Conversions.ToString(omegaV) + ", φv=" + Conversions.ToString(phiV) + Interaction.IIf(omegaV == omegaRA & phiV == phiRA, " (rational analysis)", "") + "\r\n" + "\r\n");
+                    CFS.strTrace = CFS.strTrace + "  Ωv=" + Conversions.ToString(omegaV) + ", φv=" + Conversions.ToString(phiV) + (omegaV == omegaRA & phiV == phiRA ? " (rational analysis)" : "") + "\r\n" + "\r\n";
                     // Carbon-steel compression factor, capped at 1. For example, E/Fy = 1000 and
                     // D/t = 100 give 0.037·10 + 0.667 = 1.037, which becomes 1.
                     factor = (float)(0.037 * (elasticMod / Stress.Fyacn) / (dHole / thick) + 0.667);
@@ -643,7 +643,7 @@ namespace LORVIVIO.CFS
                     CFS.strTrace = CFS.strTrace + "  Kc=" + Units.DisplayNone(factor) + "\t" + eqCylFlex3 + "\r\n";
                     CFS.strTrace = CFS.strTrace + "  Ae=Ao=" + Units.DisplayLen2(PropEff.A) + "\t" + eqCylArea + "\r\n";
                     CFS.strTrace = CFS.strTrace + "  Pn=" + Units.DisplayForce(pn) + "\t" + eqCylComp + "\r\n";
-                    CFS.strTrace = Conversions.ToString(CFS.strTrace + "  Ωc=" + Conversions.ToString(omegaC) + ", φc=" + Conversions.ToString(phiC) + Interaction.IIf(omegaC == omegaRA & phiC == phiRA, " (rational analysis)", "") + "\r\n" + "\r\n");
+                    CFS.strTrace = CFS.strTrace + "  Ωc=" + Conversions.ToString(omegaC) + ", φc=" + Conversions.ToString(phiC) + (omegaC == omegaRA & phiC == phiRA ? " (rational analysis)" : "") + "\r\n" + "\r\n";
                     fy = Stress.Fyaxpn;
                     if (CFS.SpecYear(Spec) < 2022)
                     {
@@ -712,7 +712,7 @@ namespace LORVIVIO.CFS
                         CFS.strTrace = CFS.strTrace + "  Mn=" + Units.DisplayMoment(mn) + "\t" + eqCylFlex + "\r\n";
                     }
 
-                    CFS.strTrace = Conversions.ToString(CFS.strTrace + "  Ωb=" + Conversions.ToString(omegaBend) + ", φb=" + Conversions.ToString(phiBend) + Interaction.IIf(omegaBend == omegaRA & phiBend == phiRA, " (rational analysis)", "") + "\r\n" + "\r\n");
+                    CFS.strTrace = CFS.strTrace + "  Ωb=" + Conversions.ToString(omegaBend) + ", φb=" + Conversions.ToString(phiBend) + (omegaBend == omegaRA & phiBend == phiRA ? " (rational analysis)" : "") + "\r\n" + "\r\n";
                 }
 
                 // A cylinder is axisymmetric, so one Mn and one set of effective properties are
@@ -881,7 +881,7 @@ namespace LORVIVIO.CFS
                                 else if (CFS.SpecYear(Spec) < 2022)
                                 {
                                     omegaV = 1.6f;
-                                    phiV = Conversions.ToSingle(Interaction.IIf(CFS.IsSpecLSD(Spec), 0.8d, 0.95d));
+                                    phiV = CFS.IsSpecLSD(Spec) ? 0.8f : 0.95f;
                                     if (lambda <= 0.815)
                                     {
                                         vn = vy;
@@ -901,7 +901,7 @@ namespace LORVIVIO.CFS
                                 else
                                 {
                                     omegaV = 1.67f;
-                                    phiV = Conversions.ToSingle(Interaction.IIf(CFS.IsSpecLSD(Spec), 0.75d, 0.9d));
+                                    phiV = CFS.IsSpecLSD(Spec) ? 0.75f : 0.9f;
                                     // In 2022 and later, holes only count when deeper than 0.5625
                                     // or deeper than 70% of the flat width. The yield force is
                                     // reduced only once dh/h passes 0.1, through a cubic in the
@@ -922,7 +922,7 @@ namespace LORVIVIO.CFS
                                         // first and last elements count as neighbours of each
                                         // other. A missing neighbour adds nothing.
                                         adjLen = 0f;
-                                        adjIndex = Conversions.ToShort(Interaction.IIf(elemIndex > 1, elemIndex - 1, 0));
+                                        adjIndex = (short)(elemIndex > 1 ? elemIndex - 1 : 0);
                                         if ((elemIndex == 1 & this.Part[partIndex].Closed))
                                         {
                                             adjIndex = this.Part[partIndex].nElem;
@@ -933,7 +933,7 @@ namespace LORVIVIO.CFS
                                             adjLen = this.Part[partIndex].Element[adjIndex].Len;
                                         }
 
-                                        adjIndex = Conversions.ToShort(Interaction.IIf(elemIndex < this.Part[partIndex].nElem, elemIndex + 1, 0));
+                                        adjIndex = (short)(elemIndex < this.Part[partIndex].nElem ? elemIndex + 1 : 0);
                                         if ((elemIndex == this.Part[partIndex].nElem & this.Part[partIndex].Closed))
                                         {
                                             adjIndex = 1;
@@ -982,7 +982,7 @@ namespace LORVIVIO.CFS
                                     }
 
                                     vn *= qs;
-                                    CFS.strTrace = Conversions.ToString(CFS.strTrace + "    qs=" + Units.DisplayNone(qs) + "\t" + Interaction.IIf(qs == 1f, eqQs1, eqQs2) + "\r\n");
+                                    CFS.strTrace = CFS.strTrace + "    qs=" + Units.DisplayNone(qs) + "\t" + (qs == 1f ? eqQs1 : eqQs2) + "\r\n";
                                 }
 
                                 // The limit checks that follow can only switch to
@@ -1031,7 +1031,7 @@ namespace LORVIVIO.CFS
                                 {
                                     // A round hole (dh equal to Lh) is limited to a depth of 6,
                                     // and a slotted one to 2.5.
-                                    limit = Conversions.ToSingle(Interaction.IIf(dHole == HoleLength, 6, 2.5));
+                                    limit = dHole == HoleLength ? 6f : 2.5f;
                                     if (dHole > limit)
                                     {
                                         msg = "Hole depth greater than " + Units.DisplayLen1(limit) + ".";
@@ -1110,7 +1110,7 @@ namespace LORVIVIO.CFS
                                 }
 
                                 CFS.strTrace = CFS.strTrace + "    Vn=" + Units.DisplayForce(vn) + " at " + Units.DisplayAngle(angle) + "\t" + eqShear + "\r\n";
-                                CFS.strTrace = Conversions.ToString(CFS.strTrace + "    Ωv=" + Conversions.ToString(omegaV) + ", φv=" + Conversions.ToString(phiV) + Interaction.IIf(omegaV == omegaRA & phiV == phiRA, " (rational analysis)", "") + "\r\n");
+                                CFS.strTrace = CFS.strTrace + "    Ωv=" + Conversions.ToString(omegaV) + ", φv=" + Conversions.ToString(phiV) + (omegaV == omegaRA & phiV == phiRA ? " (rational analysis)" : "") + "\r\n";
                                 // Each element's strength is resolved into both axes with |cos|
                                 // and |sin| of its angle and added to the totals. An inclined web
                                 // therefore counts toward both Vax and Vay.
@@ -1171,7 +1171,7 @@ namespace LORVIVIO.CFS
                     else if (CFS.SpecYear(Spec) < 2022)
                     {
                         omegaV = 1.6f;
-                        phiV = Conversions.ToSingle(Interaction.IIf(CFS.IsSpecLSD(Spec), 0.8d, 0.95d));
+                        phiV = CFS.IsSpecLSD(Spec) ? 0.8f : 0.95f;
                         if (lambda <= 0.815)
                         {
                             vn = vy;
@@ -1191,7 +1191,7 @@ namespace LORVIVIO.CFS
                     else
                     {
                         omegaV = 1.67f;
-                        phiV = Conversions.ToSingle(Interaction.IIf(CFS.IsSpecLSD(Spec), 0.75d, 0.9d));
+                        phiV = CFS.IsSpecLSD(Spec) ? 0.75f : 0.9f;
                         if (lambda <= 0.587)
                         {
                             vn = vy;
@@ -1215,7 +1215,7 @@ namespace LORVIVIO.CFS
                     Strength.Vay = vn / omegaV;
                     Strength.QVny = phiV * vn;
                     CFS.strTrace = CFS.strTrace + "    Vn=" + Units.DisplayForce(vn) + "\t" + eqShear + "\r\n";
-                    CFS.strTrace = Conversions.ToString(CFS.strTrace + "    Ωv=" + Conversions.ToString(omegaV) + ", φv=" + Conversions.ToString(phiV) + Interaction.IIf(omegaV == omegaRA & phiV == phiRA, " (rational analysis)", "") + "\r\n" + "\r\n");
+                    CFS.strTrace = CFS.strTrace + "    Ωv=" + Conversions.ToString(omegaV) + ", φv=" + Conversions.ToString(phiV) + (omegaV == omegaRA & phiV == phiRA ? " (rational analysis)" : "") + "\r\n" + "\r\n";
                 }
 
                 if ((CFS.SpecYear(Spec) >= 2016 | stainless) & DSM.UseDSM & DSM.Vcrx > 0f)
@@ -1261,7 +1261,7 @@ namespace LORVIVIO.CFS
                     else if (CFS.SpecYear(Spec) < 2022)
                     {
                         omegaV = 1.6f;
-                        phiV = Conversions.ToSingle(Interaction.IIf(CFS.IsSpecLSD(Spec), 0.8d, 0.95d));
+                        phiV = CFS.IsSpecLSD(Spec) ? 0.8f : 0.95f;
                         if (lambda <= 0.815)
                         {
                             vn = vy;
@@ -1281,7 +1281,7 @@ namespace LORVIVIO.CFS
                     else
                     {
                         omegaV = 1.67f;
-                        phiV = Conversions.ToSingle(Interaction.IIf(CFS.IsSpecLSD(Spec), 0.75d, 0.9d));
+                        phiV = CFS.IsSpecLSD(Spec) ? 0.75f : 0.9f;
                         if (lambda <= 0.587)
                         {
                             vn = vy;
@@ -1303,7 +1303,7 @@ namespace LORVIVIO.CFS
                     Strength.Vax = vn / omegaV;
                     Strength.QVnx = phiV * vn;
                     CFS.strTrace = CFS.strTrace + "    Vn=" + Units.DisplayForce(vn) + "\t" + eqShear + "\r\n";
-                    CFS.strTrace = Conversions.ToString(CFS.strTrace + "    Ωv=" + Conversions.ToString(omegaV) + ", φv=" + Conversions.ToString(phiV) + Interaction.IIf(omegaV == omegaRA & phiV == phiRA, " (rational analysis)", "") + "\r\n" + "\r\n");
+                    CFS.strTrace = CFS.strTrace + "    Ωv=" + Conversions.ToString(omegaV) + ", φv=" + Conversions.ToString(phiV) + (omegaV == omegaRA & phiV == phiRA ? " (rational analysis)" : "") + "\r\n" + "\r\n";
                 }
 
                 // These are the base compression, bending and bimoment factors, set once per
@@ -1427,7 +1427,7 @@ namespace LORVIVIO.CFS
                     // The effective area is back-computed as pn/fy, so Strength.Ae is reported for
                     // the DSM path too.
                     PropEff.A = pn / fy;
-                    CFS.strTrace = Conversions.ToString(CFS.strTrace + "  Pne=" + Units.DisplayForce(pne) + Interaction.IIf(pynet < pne, ", Pynet=" + Units.DisplayForce(pynet), "") + "\r\n");
+                    CFS.strTrace = CFS.strTrace + "  Pne=" + Units.DisplayForce(pne) + (pynet < pne ? ", Pynet=" + Units.DisplayForce(pynet) : "") + "\r\n";
                     CFS.strTrace = CFS.strTrace + "  Pcrl=" + Units.DisplayForce(pcrl) + "\r\n";
                 }
                 else
@@ -1466,7 +1466,7 @@ namespace LORVIVIO.CFS
                 Strength.QPno = phiC * pn;
                 Strength.Ae = PropEff.A;
                 CFS.strTrace = CFS.strTrace + "  Pn=" + Units.DisplayForce(pn) + "\t" + eqComp + "\r\n";
-                CFS.strTrace = Conversions.ToString(CFS.strTrace + "  Ωc=" + Conversions.ToString(omegaC) + ", φc=" + Conversions.ToString(phiC) + Interaction.IIf(omegaC == omegaRA & phiC == phiRA, " (rational analysis)", "") + "\r\n" + "\r\n");
+                CFS.strTrace = CFS.strTrace + "  Ωc=" + Conversions.ToString(omegaC) + ", φc=" + Conversions.ToString(phiC) + (omegaC == omegaRA & phiC == phiRA ? " (rational analysis)" : "") + "\r\n" + "\r\n";
                 fy = Stress.Fyaxpn;
                 omegaBend = omegaB;
                 phiBend = phiBxp;
@@ -1516,7 +1516,7 @@ namespace LORVIVIO.CFS
                     PropEff.Ix = Prop.Ix * PropEff.Sx / Prop.Sx;
                     PropEff.Sxt = Prop.Sxt * PropEff.Sx / Prop.Sx;
                     PropEff.Sxb = Prop.Sxb * PropEff.Sx / Prop.Sx;
-                    CFS.strTrace = Conversions.ToString(CFS.strTrace + "  My=" + Units.DisplayMoment(my) + Interaction.IIf(mynet < my, ", Mynet=" + Units.DisplayMoment(mynet), "") + "\r\n");
+                    CFS.strTrace = CFS.strTrace + "  My=" + Units.DisplayMoment(my) + (mynet < my ? ", Mynet=" + Units.DisplayMoment(mynet) : "") + "\r\n";
                     CFS.strTrace = CFS.strTrace + "  Mcrl=" + Units.DisplayMoment(mcrl) + ", λl=" + Units.DisplayNone(lambda) + "\r\n";
                     // The DSM reserve path is entered only when the net-section cap governed (mn
                     // equal to mynet). The slenderness is recomputed with fyMin instead of the
@@ -1524,7 +1524,7 @@ namespace LORVIVIO.CFS
                     if ((mn == mynet & Reserve & (CFS.SpecYear(Spec) >= 2012 | stainless)))
                     {
                         lambda = (float)Math.Sqrt(Prop.Sx * fyMin / mcrl);
-                        cyl = Conversions.ToSingle(Conversions.ToDouble(Interaction.IIf(stainless, 0.667, 0.776)) / lambda);
+                        cyl = (float)((stainless ? 0.667 : 0.776) / lambda);
                         if (cyl > 9f)
                         {
                             cyl = 9f;
@@ -1594,14 +1594,14 @@ namespace LORVIVIO.CFS
                         // A reserve applies only when the most slender element stays below the DSM
                         // yield-plateau limit: 0.667 for stainless, 0.776 otherwise. The element's
                         // slenderness is turned back into an equivalent Mcrl = My/λ².
-                        if (PropEff.LambdaMax < Conversions.ToDouble(Interaction.IIf(stainless, 0.667d, 0.776d)))
+                        if (PropEff.LambdaMax < (stainless ? 0.667 : 0.776))
                         {
                             lambda = PropEff.LambdaMax;
                             mcrl = (float)(Prop.Sxn * fyMin / Math.Pow(lambda, 2d));
                             // Cyl is capped at 9, and the trace prints its square root. For
                             // example, λ = 0.388 with carbon steel gives 0.776/0.388 = 2, then Mn
                             // = Sxn + 0.5·(Zxn − Sxn), all times fyMin.
-                            cyl = Conversions.ToSingle(Conversions.ToDouble(Interaction.IIf(stainless, 0.667, 0.776)) / lambda);
+                            cyl = (float)((stainless ? 0.667 : 0.776) / lambda);
                             if (cyl > 9f)
                             {
                                 cyl = 9f;
@@ -1643,12 +1643,12 @@ namespace LORVIVIO.CFS
                 Strength.Ixep = PropEff.Ix;
                 Strength.Sxtep = PropEff.Sxt;
                 Strength.Sxbep = PropEff.Sxb;
-                CFS.strTrace = Conversions.ToString(CFS.strTrace + "  Ωb=" + Conversions.ToString(omegaBend) + ", φb=" + Conversions.ToString(phiBend) + Interaction.IIf(omegaBend == omegaRA & phiBend == phiRA, " (rational analysis)", "") + "\r\n" + "\r\n");
+                CFS.strTrace = CFS.strTrace + "  Ωb=" + Conversions.ToString(omegaBend) + ", φb=" + Conversions.ToString(phiBend) + (omegaBend == omegaRA & phiBend == phiRA ? " (rational analysis)" : "") + "\r\n" + "\r\n";
                 // This yield moment at the extreme fibre uses stainless fyLT, or Fyaxpn for other
                 // steels. It is divided by omegaB and multiplied by phiBxp directly, so the
                 // rational-analysis and qualification overrides above do not reach Maxtop or
                 // QMnxtop.
-                mn = Conversions.ToSingle(Prop.Sxbn * Conversions.ToSingle(Interaction.IIf(stainless, fyLT, Stress.Fyaxpn)));
+                mn = Prop.Sxbn * (stainless ? fyLT : Stress.Fyaxpn);
                 Strength.Maxtop = mn / omegaB;
                 Strength.QMnxtop = phiBxp * mn;
                 fy = Stress.Fyaxnn;
@@ -1696,12 +1696,12 @@ namespace LORVIVIO.CFS
                     PropEff.Ix = Prop.Ix * PropEff.Sx / Prop.Sx;
                     PropEff.Sxt = Prop.Sxt * PropEff.Sx / Prop.Sx;
                     PropEff.Sxb = Prop.Sxb * PropEff.Sx / Prop.Sx;
-                    CFS.strTrace = Conversions.ToString(CFS.strTrace + "  My=" + Units.DisplayMoment(my) + Interaction.IIf(mynet < my, ", Mynet=" + Units.DisplayMoment(mynet), "") + "\r\n");
+                    CFS.strTrace = CFS.strTrace + "  My=" + Units.DisplayMoment(my) + (mynet < my ? ", Mynet=" + Units.DisplayMoment(mynet) : "") + "\r\n";
                     CFS.strTrace = CFS.strTrace + "  Mcrl=" + Units.DisplayMoment(mcrl) + ", λl=" + Units.DisplayNone(lambda) + "\r\n";
                     if ((mn == mynet & Reserve & (CFS.SpecYear(Spec) >= 2012 | stainless)))
                     {
                         lambda = (float)Math.Sqrt(Prop.Sx * fyMin / mcrl);
-                        cyl = Conversions.ToSingle(Conversions.ToDouble(Interaction.IIf(stainless, 0.667, 0.776)) / lambda);
+                        cyl = (float)((stainless ? 0.667 : 0.776) / lambda);
                         if (cyl > 9f)
                         {
                             cyl = 9f;
@@ -1754,11 +1754,11 @@ namespace LORVIVIO.CFS
                         savedEff = PropEff;
                         effProps.ResetProp(this, 0);
                         effProps.EffProp(this, 0f, -Prop.Sxbn * fyMin, 0f, 0, Spec);
-                        if (PropEff.LambdaMax < Conversions.ToDouble(Interaction.IIf(stainless, 0.667d, 0.776d)))
+                        if (PropEff.LambdaMax < (stainless ? 0.667 : 0.776))
                         {
                             lambda = PropEff.LambdaMax;
                             mcrl = (float)(Prop.Sxn * fyMin / Math.Pow(lambda, 2d));
-                            cyl = Conversions.ToSingle(Conversions.ToDouble(Interaction.IIf(stainless, 0.667, 0.776)) / lambda);
+                            cyl = (float)((stainless ? 0.667 : 0.776) / lambda);
                             if (cyl > 9f)
                             {
                                 cyl = 9f;
@@ -1798,8 +1798,8 @@ namespace LORVIVIO.CFS
                 Strength.Ixen = PropEff.Ix;
                 Strength.Sxten = PropEff.Sxt;
                 Strength.Sxben = PropEff.Sxb;
-                CFS.strTrace = Conversions.ToString(CFS.strTrace + "  Ωb=" + Conversions.ToString(omegaBend) + ", φb=" + Conversions.ToString(phiBend) + Interaction.IIf(omegaBend == omegaRA & phiBend == phiRA, " (rational analysis)", "") + "\r\n" + "\r\n");
-                mn = Conversions.ToSingle(Prop.Sxtn * Conversions.ToSingle(Interaction.IIf(stainless, fyLT, Stress.Fyaxnn)));
+                CFS.strTrace = CFS.strTrace + "  Ωb=" + Conversions.ToString(omegaBend) + ", φb=" + Conversions.ToString(phiBend) + (omegaBend == omegaRA & phiBend == phiRA ? " (rational analysis)" : "") + "\r\n" + "\r\n";
+                mn = Prop.Sxtn * (stainless ? fyLT : Stress.Fyaxnn);
                 Strength.Maxton = mn / omegaB;
                 Strength.QMnxton = phiBxn * mn;
                 fy = Stress.Fyaypn;
@@ -1847,12 +1847,12 @@ namespace LORVIVIO.CFS
                     PropEff.Iy = Prop.Iy * PropEff.Sy / Prop.Sy;
                     PropEff.Syr = Prop.Syr * PropEff.Sy / Prop.Sy;
                     PropEff.Syl = Prop.Syl * PropEff.Sy / Prop.Sy;
-                    CFS.strTrace = Conversions.ToString(CFS.strTrace + "  My=" + Units.DisplayMoment(my) + Interaction.IIf(mynet < my, ", Mynet=" + Units.DisplayMoment(mynet), "") + "\r\n");
+                    CFS.strTrace = CFS.strTrace + "  My=" + Units.DisplayMoment(my) + (mynet < my ? ", Mynet=" + Units.DisplayMoment(mynet) : "") + "\r\n";
                     CFS.strTrace = CFS.strTrace + "  Mcrl=" + Units.DisplayMoment(mcrl) + ", λl=" + Units.DisplayNone(lambda) + "\r\n";
                     if ((mn == mynet & Reserve & (CFS.SpecYear(Spec) >= 2012 | stainless)))
                     {
                         lambda = (float)Math.Sqrt(Prop.Sy * fyMin / mcrl);
-                        cyl = Conversions.ToSingle(Conversions.ToDouble(Interaction.IIf(stainless, 0.667, 0.776)) / lambda);
+                        cyl = (float)((stainless ? 0.667 : 0.776) / lambda);
                         if (cyl > 9f)
                         {
                             cyl = 9f;
@@ -1903,11 +1903,11 @@ namespace LORVIVIO.CFS
                         savedEff = PropEff;
                         effProps.ResetProp(this, 0);
                         effProps.EffProp(this, 0f, 0f, Prop.Syrn * fyMin, 0, Spec);
-                        if (PropEff.LambdaMax < Conversions.ToDouble(Interaction.IIf(stainless, 0.667d, 0.776d)))
+                        if (PropEff.LambdaMax < (stainless ? 0.667 : 0.776))
                         {
                             lambda = PropEff.LambdaMax;
                             mcrl = (float)(Prop.Syn * fyMin / Math.Pow(lambda, 2d));
-                            cyl = Conversions.ToSingle(Conversions.ToDouble(Interaction.IIf(stainless, 0.667, 0.776)) / lambda);
+                            cyl = (float)((stainless ? 0.667 : 0.776) / lambda);
                             if (cyl > 9f)
                             {
                                 cyl = 9f;
@@ -1947,8 +1947,8 @@ namespace LORVIVIO.CFS
                 Strength.Iyep = PropEff.Iy;
                 Strength.Sylep = PropEff.Syl;
                 Strength.Syrep = PropEff.Syr;
-                CFS.strTrace = Conversions.ToString(CFS.strTrace + "  Ωb=" + Conversions.ToString(omegaBend) + ", φb=" + Conversions.ToString(phiBend) + Interaction.IIf(omegaBend == omegaRA & phiBend == phiRA, " (rational analysis)", "") + "\r\n" + "\r\n");
-                mn = Conversions.ToSingle(Prop.Syln * Conversions.ToSingle(Interaction.IIf(stainless, fyLT, Stress.Fyaypn)));
+                CFS.strTrace = CFS.strTrace + "  Ωb=" + Conversions.ToString(omegaBend) + ", φb=" + Conversions.ToString(phiBend) + (omegaBend == omegaRA & phiBend == phiRA ? " (rational analysis)" : "") + "\r\n" + "\r\n";
+                mn = Prop.Syln * (stainless ? fyLT : Stress.Fyaypn);
                 Strength.Maytop = mn / omegaB;
                 Strength.QMnytop = phiByp * mn;
                 fy = Stress.Fyaynn;
@@ -1996,12 +1996,12 @@ namespace LORVIVIO.CFS
                     PropEff.Iy = Prop.Iy * PropEff.Sy / Prop.Sy;
                     PropEff.Syr = Prop.Syr * PropEff.Sy / Prop.Sy;
                     PropEff.Syl = Prop.Syl * PropEff.Sy / Prop.Sy;
-                    CFS.strTrace = Conversions.ToString(CFS.strTrace + "  My=" + Units.DisplayMoment(my) + Interaction.IIf(mynet < my, ", Mynet=" + Units.DisplayMoment(mynet), "") + "\r\n");
+                    CFS.strTrace = CFS.strTrace + "  My=" + Units.DisplayMoment(my) + (mynet < my ? ", Mynet=" + Units.DisplayMoment(mynet) : "") + "\r\n";
                     CFS.strTrace = CFS.strTrace + "  Mcrl=" + Units.DisplayMoment(mcrl) + ", λl=" + Units.DisplayNone(lambda) + "\r\n";
                     if ((mn == mynet & Reserve & (CFS.SpecYear(Spec) >= 2012 | stainless)))
                     {
                         lambda = (float)Math.Sqrt(Prop.Sy * fyMin / mcrl);
-                        cyl = Conversions.ToSingle(Conversions.ToDouble(Interaction.IIf(stainless, 0.667, 0.776)) / lambda);
+                        cyl = (float)((stainless ? 0.667 : 0.776) / lambda);
                         if (cyl > 9f)
                         {
                             cyl = 9f;
@@ -2052,11 +2052,11 @@ namespace LORVIVIO.CFS
                         savedEff = PropEff;
                         effProps.ResetProp(this, 0);
                         effProps.EffProp(this, 0f, 0f, -Prop.Syln * fyMin, 0, Spec);
-                        if (PropEff.LambdaMax < Conversions.ToDouble(Interaction.IIf(stainless, 0.667d, 0.776d)))
+                        if (PropEff.LambdaMax < (stainless ? 0.667 : 0.776))
                         {
                             lambda = PropEff.LambdaMax;
                             mcrl = (float)(Prop.Syn * fyMin / Math.Pow(lambda, 2d));
-                            cyl = Conversions.ToSingle(Conversions.ToDouble(Interaction.IIf(stainless, 0.667, 0.776)) / lambda);
+                            cyl = (float)((stainless ? 0.667 : 0.776) / lambda);
                             if (cyl > 9f)
                             {
                                 cyl = 9f;
@@ -2096,8 +2096,8 @@ namespace LORVIVIO.CFS
                 Strength.Iyen = PropEff.Iy;
                 Strength.Sylen = PropEff.Syl;
                 Strength.Syren = PropEff.Syr;
-                CFS.strTrace = Conversions.ToString(CFS.strTrace + "  Ωb=" + Conversions.ToString(omegaBend) + ", φb=" + Conversions.ToString(phiBend) + Interaction.IIf(omegaBend == omegaRA & phiBend == phiRA, " (rational analysis)", "") + "\r\n" + "\r\n");
-                mn = Conversions.ToSingle(Prop.Syrn * Conversions.ToSingle(Interaction.IIf(stainless, fyLT, Stress.Fyaynn)));
+                CFS.strTrace = CFS.strTrace + "  Ωb=" + Conversions.ToString(omegaBend) + ", φb=" + Conversions.ToString(phiBend) + (omegaBend == omegaRA & phiBend == phiRA ? " (rational analysis)" : "") + "\r\n" + "\r\n";
+                mn = Prop.Syrn * (stainless ? fyLT : Stress.Fyaynn);
                 Strength.Mayton = mn / omegaB;
                 Strength.QMnyton = phiByn * mn;
                 omegaBend = omegaBi;
@@ -2112,7 +2112,7 @@ namespace LORVIVIO.CFS
 
                 // Stainless and pre-2022 editions label the result with its formula; later
                 // editions cite G8.1-1.
-                eqBimoment = Conversions.ToString(Interaction.IIf(stainless | CFS.SpecYear(Spec) < 2022, "Bn=Fy·Cw/Wn", "G8.1-1"));
+                eqBimoment = (stainless | CFS.SpecYear(Spec) < 2022) ? "Bn=Fy·Cw/Wn" : "G8.1-1";
                 // With a warping-constant override set, no part is evaluated, and the bimoment
                 // strengths stay 0.
                 if (CwOverride == 0f)
@@ -2138,7 +2138,7 @@ namespace LORVIVIO.CFS
                     // The factor line is printed only when some part contributed.
                     if (bnTotal > 0f)
                     {
-                        CFS.strTrace = Conversions.ToString(CFS.strTrace + "  Ωb=" + Conversions.ToString(omegaBend) + ", φb=" + Conversions.ToString(phiBend) + Interaction.IIf(omegaBend == omegaRA & phiBend == phiRA, " (rational analysis)", "") + "\r\n" + "\r\n");
+                        CFS.strTrace = CFS.strTrace + "  Ωb=" + Conversions.ToString(omegaBend) + ", φb=" + Conversions.ToString(phiBend) + (omegaBend == omegaRA & phiBend == phiRA ? " (rational analysis)" : "") + "\r\n" + "\r\n";
                     }
                 }
 
