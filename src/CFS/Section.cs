@@ -71,10 +71,7 @@ internal partial class Section
                 strMsg += "Yield strain exceeds 0.01.\r\n";
                 return;
             }
-            checked
-            {
-                k = (short)unchecked((int)(k + 1));
-            }
+            k++;
         }
         while (k <= 4);
         // Material checks return on the first failure, so only one material message is ever
@@ -103,8 +100,7 @@ internal partial class Section
         // so the user sees every element problem at once.
         checked
         {
-            int partCount = (int)nPart;
-            for (short i = 1; i <= (short)partCount; i = (short)unchecked((int)(i + 1)))
+            for (short i = 1; i <= nPart; i++)
             {
                 // A part with no elements still reaches the inner loop, which then runs zero
                 // times.
@@ -113,16 +109,15 @@ internal partial class Section
                     strMsg = strMsg + Part[i].Name + " has no elements.\r\n";
                 }
                 Part part = Part[i];
-                int nElem = part.nElem;
-                for (short j = 1; j <= (short)nElem; j = (short)unchecked((int)(j + 1)))
+                for (short j = 1; j <= part.nElem; j++)
                 {
                     if ((double)part.Element[j].Len == 0.0)
                     {
-                        strMsg = strMsg + part.Name + " element " + Conversions.ToString((int)j) + " length is zero and should be removed.\r\n";
+                        strMsg = strMsg + part.Name + " element " + Conversions.ToString(j) + " length is zero and should be removed.\r\n";
                     }
                     if ((double)part.Element[j].Wid < 0.0)
                     {
-                        strMsg = strMsg + part.Name + " element " + Conversions.ToString((int)j) + " is too short.\r\n";
+                        strMsg = strMsg + part.Name + " element " + Conversions.ToString(j) + " is too short.\r\n";
                     }
                     // For the last element, an open part has no following element, so the loop
                     // ends; a closed part wraps around and compares the last element with element
@@ -149,12 +144,11 @@ internal partial class Section
                     }
                     // An angle difference within 1e-4 rad of π means the next element folds
                     // straight back onto the previous one.
-                    if (Math.Abs(Math.PI - (double)angleDiff) < 9.999999747378752E-05)
+                    if (Math.Abs(Math.PI - angleDiff) < 0.0001f)
                     {
-                        strMsg = strMsg + part.Name + " elements " + Conversions.ToString((int)j) + " and " + Conversions.ToString((int)next) + " are in opposite directions.\r\n";
+                        strMsg = strMsg + part.Name + " elements " + Conversions.ToString(j) + " and " + Conversions.ToString(next) + " are in opposite directions.\r\n";
                     }
                 }
-                part = null;
             }
         }
         // Collinearity checks run only when the first pass found nothing, since they index
@@ -163,20 +157,18 @@ internal partial class Section
         {
             checked
             {
-                int partCount2 = (int)nPart;
-                for (short i = 1; i <= (short)partCount2; i = (short)unchecked((int)(i + 1)))
+                for (short i = 1; i <= nPart; i++)
                 {
-                    Part part2 = Part[i];
+                    Part part = Part[i];
                     short firstSame = 0;
                     short lastSame = 0;
                     // Stops one element early because each step compares element j with j + 1.
-                    int lastElem = part2.nElem - 1;
-                    for (short j = 1; j <= (short)lastElem; j = (short)unchecked((int)(j + 1)))
+                    for (short j = 1; j <= part.nElem - 1; j++)
                     {
                         // Two adjacent straight elements (K of 0) whose angles differ by a
                         // multiple of 2π have a half-difference sine near zero and count as one
                         // direction. firstSame marks the start of such a run.
-                        if ((Math.Abs(Math.Sin((double)((part2.Element[j].Ang - part2.Element[(int)j + 1].Ang) / 2f))) < 9.999999747378752E-05) & (part2.Element[j].K == 0f) & (part2.Element[(int)j + 1].K == 0f))
+                        if ((Math.Abs(Math.Sin((part.Element[j].Ang - part.Element[j + 1].Ang) / 2f)) < 0.0001f) & (part.Element[j].K == 0f) & (part.Element[j + 1].K == 0f))
                         {
                             if (firstSame == 0)
                             {
@@ -184,9 +176,9 @@ internal partial class Section
                             }
                             // A run that reaches the last element is closed here, because the loop
                             // ends before the else branch could record its end.
-                            if ((int)j + 1 == part2.nElem)
+                            if (j + 1 == part.nElem)
                             {
-                                lastSame = part2.nElem;
+                                lastSame = part.nElem;
                             }
                         }
                         else if (firstSame > 0)
@@ -197,7 +189,7 @@ internal partial class Section
                         // the same part are reported on their own.
                         if (lastSame > firstSame)
                         {
-                            strMsg = strMsg + part2.Name + " elements " + Conversions.ToString((int)firstSame) + " to " + Conversions.ToString((int)lastSame) + " are in the same direction and must be combined.\r\n";
+                            strMsg = strMsg + part.Name + " elements " + Conversions.ToString(firstSame) + " to " + Conversions.ToString(lastSame) + " are in the same direction and must be combined.\r\n";
                             firstSame = 0;
                             lastSame = 0;
                         }
@@ -205,76 +197,71 @@ internal partial class Section
                     // For closed parts, the wrap-around pair of the last and first elements is
                     // tested too. Here the && binds only the Closed and sine tests, and the K
                     // tests are joined with a non-short-circuit &.
-                    if ((part2.Closed && Math.Abs(Math.Sin((double)((part2.Element[part2.nElem].Ang - part2.Element[1].Ang) / 2f))) < 9.999999747378752E-05) & (part2.Element[part2.nElem].K == 0f) & (part2.Element[1].K == 0f))
+                    if ((part.Closed && Math.Abs(Math.Sin((part.Element[part.nElem].Ang - part.Element[1].Ang) / 2f)) < 0.0001f) & (part.Element[part.nElem].K == 0f) & (part.Element[1].K == 0f))
                     {
-                        strMsg = strMsg + part2.Name + " elements 1 and " + Conversions.ToString(part2.nElem) + " are in the same direction and must be combined.\r\n";
+                        strMsg = strMsg + part.Name + " elements 1 and " + Conversions.ToString(part.nElem) + " are in the same direction and must be combined.\r\n";
                     }
-                    part2 = null;
                 }
                 // Properties are computed only when no geometry message was produced.
                 if (Strings.Len(strMsg) <= 0)
                 {
                     Prop.FlatWidth = 0f;
-                    int partCount3 = (int)nPart;
-                    for (short i = 1; i <= (short)partCount3; i = (short)unchecked((int)(i + 1)))
+                    for (short i = 1; i <= nPart; i++)
                     {
-                        Part part3 = Part[i];
+                        Part part = Part[i];
                         // Each part must compute its own properties before its values are read in
                         // the sums below.
-                        part3.CalcProperties(true);
-                        x = part3.XPosition;
-                        y = part3.YPosition;
-                        ref float flatWidth = ref Prop.FlatWidth;
-                        ref float reference = ref flatWidth;
+                        part.CalcProperties(true);
+                        x = part.XPosition;
+                        y = part.YPosition;
                         // FlatWidth adds up area divided by thickness, so it is the total
                         // developed length of all parts.
-                        reference += part3.A / part3.Thickness;
-                        sumA += part3.A;
-                        sumAx += part3.A * x;
-                        sumAy += part3.A * y;
+                        Prop.FlatWidth += part.A / part.Thickness;
+                        sumA += part.A;
+                        sumAx += part.A * x;
+                        sumAy += part.A * y;
                         // The second-moment sums are taken about the global origin using the
                         // parallel-axis rule, so they can be shifted to the section centroid
                         // later. For example, A = 2 at x = 3 with Iy = 1 adds 2·9 + 1 = 19.
-                        sumAxx += part3.A * x * x + part3.Iy;
-                        sumAyy += part3.A * y * y + part3.Ix;
-                        sumAxy += part3.A * x * y + part3.Ixy;
+                        sumAxx += part.A * x * x + part.Iy;
+                        sumAyy += part.A * y * y + part.Ix;
+                        sumAxy += part.A * x * y + part.Ixy;
                         // Third-moment sums are also built about the global origin by expanding (x
                         // + u)³ over the part. They feed the shear-centre terms jx and jy after
                         // being shifted to the centroid.
-                        sumX3 += part3.SAX3 + 3f * part3.Iy * x + part3.A * x * x * x;
-                        sumY3 += part3.SAY3 + 3f * part3.Ix * y + part3.A * y * y * y;
-                        sumXY2 += part3.SAXY2 + part3.Ix * x + 2f * part3.Ixy * y + part3.A * x * y * y;
-                        sumYX2 += part3.SAYX2 + part3.Iy * y + 2f * part3.Ixy * x + part3.A * y * x * x;
-                        sumAvx += part3.Avx;
-                        sumAvy += part3.Avy;
-                        sumIx += part3.Ix;
-                        sumIy += part3.Iy;
-                        sumIxXo += part3.Ix * (x + part3.Xo);
-                        sumIyYo += part3.Iy * (y + part3.Yo);
-                        sumCw += part3.Cw;
-                        sumJ += part3.J;
+                        sumX3 += part.SAX3 + 3f * part.Iy * x + part.A * x * x * x;
+                        sumY3 += part.SAY3 + 3f * part.Ix * y + part.A * y * y * y;
+                        sumXY2 += part.SAXY2 + part.Ix * x + 2f * part.Ixy * y + part.A * x * y * y;
+                        sumYX2 += part.SAYX2 + part.Iy * y + 2f * part.Ixy * x + part.A * y * x * x;
+                        sumAvx += part.Avx;
+                        sumAvy += part.Avy;
+                        sumIx += part.Ix;
+                        sumIy += part.Iy;
+                        sumIxXo += part.Ix * (x + part.Xo);
+                        sumIyYo += part.Iy * (y + part.Yo);
+                        sumCw += part.Cw;
+                        sumJ += part.J;
                         // The net position moves the part's origin by the shift from its gross
                         // centroid to its net centroid, so the net sums use each part's own net
                         // centroid.
-                        x = part3.XPosition - part3.Xcg + part3.Xcgn;
-                        y = part3.YPosition - part3.Ycg + part3.Ycgn;
-                        sumAn += part3.An;
-                        sumAnx += part3.An * x;
-                        sumAny += part3.An * y;
-                        sumAnxx += part3.An * x * x + part3.Iyn;
-                        sumAnyy += part3.An * y * y + part3.Ixn;
-                        sumAnxy += part3.An * x * y + part3.Ixyn;
-                        sumX3n += part3.SAX3n + 3f * part3.Iyn * x + part3.An * x * x * x;
-                        sumY3n += part3.SAY3n + 3f * part3.Ixn * y + part3.An * y * y * y;
-                        sumXY2n += part3.SAXY2n + part3.Ixn * x + 2f * part3.Ixyn * y + part3.An * x * y * y;
-                        sumYX2n += part3.SAYX2n + part3.Iyn * y + 2f * part3.Ixyn * x + part3.An * y * x * x;
-                        sumIxn += part3.Ixn;
-                        sumIyn += part3.Iyn;
-                        sumIxnXon += part3.Ixn * (x + part3.Xon);
-                        sumIynYon += part3.Iyn * (y + part3.Yon);
-                        sumCwn += part3.Cwn;
-                        sumJn += part3.Jn;
-                        part3 = null;
+                        x = part.XPosition - part.Xcg + part.Xcgn;
+                        y = part.YPosition - part.Ycg + part.Ycgn;
+                        sumAn += part.An;
+                        sumAnx += part.An * x;
+                        sumAny += part.An * y;
+                        sumAnxx += part.An * x * x + part.Iyn;
+                        sumAnyy += part.An * y * y + part.Ixn;
+                        sumAnxy += part.An * x * y + part.Ixyn;
+                        sumX3n += part.SAX3n + 3f * part.Iyn * x + part.An * x * x * x;
+                        sumY3n += part.SAY3n + 3f * part.Ixn * y + part.An * y * y * y;
+                        sumXY2n += part.SAXY2n + part.Ixn * x + 2f * part.Ixyn * y + part.An * x * y * y;
+                        sumYX2n += part.SAYX2n + part.Iyn * y + 2f * part.Ixyn * x + part.An * y * x * x;
+                        sumIxn += part.Ixn;
+                        sumIyn += part.Iyn;
+                        sumIxnXon += part.Ixn * (x + part.Xon);
+                        sumIynYon += part.Iyn * (y + part.Yon);
+                        sumCwn += part.Cwn;
+                        sumJn += part.Jn;
                     }
                     Prop.A = sumA;
                     // Dividing by sumA assumes the part areas add to a nonzero total.
