@@ -33,6 +33,7 @@ namespace LORVIVIO.CFS
             float fyShearRef;
             float fuDesign;
             float dHole;
+            float diameter;
             float limit;
             float propRatio;
             float factor;
@@ -499,7 +500,7 @@ namespace LORVIVIO.CFS
             if (IsCylinder())
             {
                 thick = this.Part[1].Thickness;
-                dHole = 2f * (this.Part[1].Element[1].Rad + thick);
+                diameter = 2f * (this.Part[1].Element[1].Rad + thick);
                 vn = Prop.Avx * fyShear;
                 // PropEff is reset to gross properties before the cylinder formulas scale
                 // PropEff.A and read PropEff.Sx.
@@ -515,7 +516,7 @@ namespace LORVIVIO.CFS
                     // A stainless tube whose D/t exceeds 0.881·E/Fy falls outside the
                     // specification range, so shear, compression and bending all switch to the
                     // rational-analysis factors.
-                    if ((dHole / thick > 0.88101 * elasticMod / Stress.Fyacn))
+                    if ((diameter / thick > 0.88101 * elasticMod / Stress.Fyacn))
                     {
                         Strength.Msg = Strength.Msg + "D/t exceeds 0.881E/Fy.\r\n";
                         omegaV = omegaRA;
@@ -534,7 +535,7 @@ namespace LORVIVIO.CFS
                     // This is the stainless reduction factor. It blends the E/Fy over D/t term
                     // with the proportional-limit ratio C, and it is capped at 1. With C = 0, E/Fy
                     // = 1000 and D/t = 100, it gives 10/8.93 = 1.12, which the cap reduces to 1.
-                    factor = (float)(((1f - propRatio) * (elasticMod / Stress.Fyacn) / (dHole / thick) + 5.882 * propRatio) / (8.93d - 3.048 * propRatio));
+                    factor = (float)(((1f - propRatio) * (elasticMod / Stress.Fyacn) / (diameter / thick) + 5.882 * propRatio) / (8.93d - 3.048 * propRatio));
                     if (factor > 1f)
                     {
                         factor = 1f;
@@ -554,7 +555,7 @@ namespace LORVIVIO.CFS
                     // This is the same factor evaluated with the bending yield stress. Reaching 1
                     // selects the fully-yielding equation; a value below 1 selects the reduced
                     // one.
-                    factor = (float)(((1f - propRatio) * (elasticMod / fy) / (dHole / thick) + 5.882 * propRatio) / (8.93d - 3.048 * propRatio));
+                    factor = (float)(((1f - propRatio) * (elasticMod / fy) / (diameter / thick) + 5.882 * propRatio) / (8.93d - 3.048 * propRatio));
                     if (factor < 1f)
                     {
                         eqCylMn = eqCylFlex2;
@@ -572,7 +573,7 @@ namespace LORVIVIO.CFS
                     // counts only above 1.
                     if ((factor == 1f & Reserve))
                     {
-                        fcrElastic = (float)(0.328 * elasticMod * thick / dHole);
+                        fcrElastic = (float)(0.328 * elasticMod * thick / diameter);
                         cyRatio = (float)(0.121 / Math.Pow(fyMin / fcrElastic, 1.25));
                         cyLimit = (float)(0.1 * (1f - fyMin / fuDesign) * elasticMod / fyMin);
                         if (Material.IsFerritic())
@@ -612,7 +613,7 @@ namespace LORVIVIO.CFS
                     phiBend = CFS.IsSpecLSD(Spec) ? 0.9f : 0.95f;
                     // For carbon steel the limit is D/t of 0.441·E/Fy. Beyond it, every factor
                     // falls back to rational analysis.
-                    if ((dHole / thick > 0.44101 * elasticMod / Stress.Fyacn))
+                    if ((diameter / thick > 0.44101 * elasticMod / Stress.Fyacn))
                     {
                         Strength.Msg = Strength.Msg + "D/t exceeds 0.441E/Fy.\r\n";
                         omegaV = omegaRA;
@@ -629,7 +630,7 @@ namespace LORVIVIO.CFS
                     CFS.strTrace = CFS.strTrace + "  Ωv=" + Conversions.ToString(omegaV) + ", φv=" + Conversions.ToString(phiV) + (omegaV == omegaRA & phiV == phiRA ? " (rational analysis)" : "") + "\r\n" + "\r\n";
                     // Carbon-steel compression factor, capped at 1. For example, E/Fy = 1000 and
                     // D/t = 100 give 0.037·10 + 0.667 = 1.037, which becomes 1.
-                    factor = (float)(0.037 * (elasticMod / Stress.Fyacn) / (dHole / thick) + 0.667);
+                    factor = (float)(0.037 * (elasticMod / Stress.Fyacn) / (diameter / thick) + 0.667);
                     if (factor > 1f)
                     {
                         factor = 1f;
@@ -650,19 +651,19 @@ namespace LORVIVIO.CFS
                         // Before 2022, bending uses three D/t bands. The bounds are (1/14)·E/Fy
                         // and about 0.3175·E/Fy. For example, E/Fy = 1000 and D/t = 50 fall under
                         // 71.4, which gives factor 1.25.
-                        if (dHole / thick <= 0.07142857142857142 * elasticMod / fy)
+                        if (diameter / thick <= 0.07142857142857142 * elasticMod / fy)
                         {
                             factor = 1.25f;
                             eqCylFlex = eqCylFlex1;
                         }
-                        else if (dHole / thick <= 0.31752577319587627d * elasticMod / fy)
+                        else if (diameter / thick <= 0.31752577319587627d * elasticMod / fy)
                         {
-                            factor = (float)(0.02 * (elasticMod / fy) / (dHole / thick) + 0.97);
+                            factor = (float)(0.02 * (elasticMod / fy) / (diameter / thick) + 0.97);
                             eqCylFlex = eqCylFlex2;
                         }
                         else
                         {
-                            factor = (float)(0.328 * (elasticMod / fy) / (dHole / thick));
+                            factor = (float)(0.328 * (elasticMod / fy) / (diameter / thick));
                             eqCylFlex = eqCylFlex3;
                         }
 
@@ -675,7 +676,7 @@ namespace LORVIVIO.CFS
                         // down to 0.826·My it is 0.776·My + 0.061·Mcr; below that it is Mcr
                         // itself.
                         myCyl = (float)(1.25 * Prop.Sx * fy);
-                        mcrCyl = (float)(0.656d * thick * elasticMod * Prop.I1 / Math.Pow(dHole, 2d));
+                        mcrCyl = (float)(0.656d * thick * elasticMod * Prop.I1 / Math.Pow(diameter, 2d));
                         if (mcrCyl >= 3.67 * myCyl)
                         {
                             mn = myCyl;
@@ -789,25 +790,19 @@ namespace LORVIVIO.CFS
                 useDsm = ((CFS.SpecYear(Spec) >= 2016 | stainless) & DSM.UseDSM & DSM.Vcry > 0f & DSM.Vcrx > 0f);
                 float bimoment, bnTotal = default;
                 string eqBimoment;
-                short partCount;
-
-                short elemCount;
                 float holeA;
                 float holeB;
                 float holeC;
                 short adjIndex;
 
                 float adjLen = default;
-                int nParts, partNo;
                 Part part;
                 if (!useDsm)
                 {
-                    partCount = nPart;
-                    for (partIndex = 1; partIndex <= partCount; partIndex++)
+                    for (partIndex = 1; partIndex <= nPart; partIndex++)
                     {
                         thick = this.Part[partIndex].Thickness;
-                        elemCount = this.Part[partIndex].nElem;
-                        for (elemIndex = 1; elemIndex <= elemCount; elemIndex++)
+                        for (elemIndex = 1; elemIndex <= this.Part[partIndex].nElem; elemIndex++)
                         {
                             ref Element elem = ref this.Part[partIndex].Element[elemIndex];
                             width = elem.Wid;
@@ -2117,10 +2112,9 @@ namespace LORVIVIO.CFS
                 // strengths stay 0.
                 if (CwOverride == 0f)
                 {
-                    nParts = nPart;
-                    for (partNo = 1; partNo <= nParts; partNo++)
+                    for (partIndex = 1; partIndex <= nPart; partIndex++)
                     {
-                        part = this.Part[partNo];
+                        part = this.Part[partIndex];
                         // Each part with a positive WnnMax contributes fyMin·Cw/Wn, and the
                         // results are summed. For example, Cw = 100, Wn = 5 and Fy = 50 give 1000.
                         if (part.WnnMax > 0f)
@@ -2131,8 +2125,6 @@ namespace LORVIVIO.CFS
                             CFS.strTrace = CFS.strTrace + "  Cw=" + Units.DisplayLen6(part.Cwn) + ", Wn=" + Units.DisplayLen2(part.WnnMax) + ", Fy=" + Units.DisplayStress(fyMin) + "\r\n";
                             CFS.strTrace = CFS.strTrace + "  Bn=" + Units.DisplayBimoment(bimoment) + "\t" + eqBimoment + "\r\n";
                         }
-
-                        part = null;
                     }
 
                     // The factor line is printed only when some part contributed.
