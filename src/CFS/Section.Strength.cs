@@ -816,7 +816,7 @@ namespace LORVIVIO.CFS
                                 // This is the elastic plate shear buckling force:
                                 // π²·E·kv·t³/(12(1−ν²)·h), with 10.92 = 12·(1 − 0.3²) and kv
                                 // starting at 5.34.
-                                vcr = (float)(9.869604401089358 * elasticMod * shearCoef * thick * thick * thick / (10.92 * width));
+                                vcr = (float)(Math.PI * Math.PI * elasticMod * shearCoef * thick * thick * thick / (10.92 * width));
                                 // λ = √(Vy/Vcr) selects the band. For example, Vy = 4·Vcr gives λ
                                 // = 2.
                                 lambda = (float)Math.Sqrt(vy / vcr);
@@ -947,7 +947,7 @@ namespace LORVIVIO.CFS
                                         float holeReduce = (float)Math.Pow(CFS.Min(CFS.Max(1D - 0.4D * (HoleLength - dHole) / width, 0d), 1d), 2d);
                                         // The holed critical force can only lower Vcr, never raise
                                         // it. λ is then recomputed from the reduced values.
-                                        vcr = (float)CFS.Min(vcr, holeReduce * (9.869604401089358 * elasticMod * kvHole * thick * thick * thick / (10.92 * width)));
+                                        vcr = (float)CFS.Min(vcr, holeReduce * (Math.PI * Math.PI * elasticMod * kvHole * thick * thick * thick / (10.92 * width)));
                                         CFS.strTrace = CFS.strTrace + "    Vcrh=" + Units.DisplayForce(vcr) + "\t" + eqHoleVcr + "\r\n";
                                         lambda = (float)Math.Sqrt(vy / vcr);
                                     }
