@@ -104,7 +104,7 @@ namespace LORVIVIO.CFS
                     if (w / t > limit)
                     {
                         rational = true;
-                        msg = msg + part.Name + " element " + Conversions.ToString((int)j) + " w/t exceeds " + Conversions.ToString(limit) + ".\r\n";
+                        msg = msg + part.Name + " element " + Conversions.ToString(j) + " w/t exceeds " + Conversions.ToString(limit) + ".\r\n";
                     }
                     double psi = Math.Min(fStart, fEnd) / f1;
                     double k = stiffened ? 4.0 + 2.0 * Math.Pow(1.0 - psi, 3.0) + 2.0 * (1.0 - psi) : 0.43;
@@ -140,7 +140,7 @@ namespace LORVIVIO.CFS
                     double s1 = Math.Max(0.0, fromStart ? from : elem.Len - to);
                     double s2 = Math.Min(elem.Len, fromStart ? to : elem.Len - from);
                     lost = true;
-                    trace = trace + "  " + part.Name + " element " + Conversions.ToString((int)j) + ": w/t=" + Units.DisplayNone((float)(w / t)) + ", f1=" + Units.DisplayStress((float)f1) + ", k=" + Units.DisplayNone((float)k) + ", λ=" + Units.DisplayNone((float)lambda) + ", be=" + Units.DisplayLen1((float)be) + "\r\n";
+                    trace = trace + "  " + part.Name + " element " + Conversions.ToString(j) + ": w/t=" + Units.DisplayNone((float)(w / t)) + ", f1=" + Units.DisplayStress((float)f1) + ", k=" + Units.DisplayNone((float)k) + ", λ=" + Units.DisplayNone((float)lambda) + ", be=" + Units.DisplayLen1((float)be) + "\r\n";
                     // In the net section the hole's stretch is gone already.
                     double h1 = elem.Dist - elem.Hole / 2.0;
                     double h2 = elem.Dist + elem.Hole / 2.0;

@@ -378,7 +378,7 @@ namespace LORVIVIO.CFS
 			if (result.A == 0f | result.Ix == 0f | result.Iy == 0f)
 			{
 				effectiveProperties.ResetProp(this, 2);
-				for (int i = 1; i <= 20; i = checked(i + 1))
+				for (int i = 1; i <= 20; i++)
 				{
 					previousArea = PropEff.A;
 					effectiveProperties.EffProp(this, P, Mx, My, 2, Spec);
@@ -445,7 +445,7 @@ namespace LORVIVIO.CFS
 				}
 				else
 				{
-					result.Alpha = (float)(checked(0 - Math.Sign(result.Ixy)) * Math.PI / 4.0);
+					result.Alpha = (float)(-Math.Sign(result.Ixy) * Math.PI / 4.0);
 				}
 			}
 			else

@@ -315,7 +315,7 @@ internal partial class Section
                         }
                         else
                         {
-                            Prop.Alpha = (float)((double)(0 - Math.Sign(Prop.Ixy)) * Math.PI / 4.0);
+                            Prop.Alpha = (float)(-Math.Sign(Prop.Ixy) * Math.PI / 4.0);
                         }
                     }
                     else
@@ -430,7 +430,7 @@ internal partial class Section
                         }
                         else
                         {
-                            Prop.Alphan = (float)((double)(0 - Math.Sign(Prop.Ixyn)) * Math.PI / 4.0);
+                            Prop.Alphan = (float)(-Math.Sign(Prop.Ixyn) * Math.PI / 4.0);
                         }
                     }
                     else

@@ -1,4 +1,4 @@
-// The first commit names the specification enum Specifications; it is the CFS14 enum.
+// Section's code names the specification enum Specifications; it is the CFS14 enum.
 global using Specifications = LORVIVIO.CFS14.Specification;
 using System;
 
